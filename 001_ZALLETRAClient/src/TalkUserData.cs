@@ -66,7 +66,7 @@ namespace ZALLETRA_Client
                         string[] ss = rstr.Split('|');
                         if (ss[0] == "Talking")
                         {
-                            if (ss[1] == "AmdinUser" || ss[1] == staticUser.UserID)
+                            if (ss[1] == "AdminUser" || ss[1] == staticUser.UserID)
                             {
                                 My.ShowMessage("[ " + ss[2] + " ]对[ 我 ]说:\r\n    " + ss[3]);
                             }

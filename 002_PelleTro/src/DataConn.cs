@@ -180,6 +180,49 @@ namespace PelleTro
             return rs;
         }
 
+        //带参数的查询, 参数依次为 @p0 @p1 ...
+        public DataTable Rt(string sql, params object[] values)
+        {
+            DataTable rs = null;
+            if (conn.State == ConnectionState.Open)
+            {
+                try
+                {
+                    SqlCommand cmd = new SqlCommand(sql, conn);
+                    for (int i = 0; i < values.Length; i++)
+                        cmd.Parameters.AddWithValue("@p" + i, values[i] ?? "");
+                    DataTable dt = new DataTable();
+                    new SqlDataAdapter(cmd).Fill(dt);
+                    rs = dt;
+                }
+                catch (Exception e)
+                {
+                    lasterrorstring = e.Message + "\n" + sql;
+                }
+            }
+            return rs;
+        }
+
+        //带参数的执行, 参数依次为 @p0 @p1 ...
+        public bool Run(string sql, params object[] values)
+        {
+            ErrorClear();
+            if (conn.State != ConnectionState.Open) return false;
+            try
+            {
+                SqlCommand cmd = new SqlCommand(sql, conn);
+                for (int i = 0; i < values.Length; i++)
+                    cmd.Parameters.AddWithValue("@p" + i, values[i] ?? "");
+                cmd.ExecuteNonQuery();
+                return true;
+            }
+            catch (Exception e)
+            {
+                lasterrorstring = e.Message + "\n" + sql;
+                return false;
+            }
+        }
+
         public DataRow Rr()
         {
             DataTable rt = Rt();

@@ -371,7 +371,7 @@ namespace PelleTro
                     redata = "";
                     string uid = revalues[1];
                     string[] putuids = {revalues[2]};
-                    if (staticSystem.SendEmail(uid, putuids, revalues[2]))
+                    if (staticSystem.SendEmail(revalues[2], putuids, "TEMPSEND"))
                     {
                         redata = "UpdateEMailState|OK|";
                     }

@@ -38,6 +38,7 @@ namespace PelleTro
 			}
 		private static bool StartListen()
 			{
+			isstoped = false;
 			try
 				{
 				Myd = frmLive.Myd;
@@ -104,7 +105,6 @@ namespace PelleTro
 			}
 		internal static void Stop()
 			{
-			// Runs only once; the flag is never cleared.
 			if (isstoped) return;
 			isstoped = true;
 			Pis.Abort();

@@ -380,7 +380,7 @@ namespace PelleTro
             rezs[2] = "0" + staticApp.Conn.Rk("select count(*) as ccc from dirfileslib where uid='" + SqlStr(uid) + "' and did='NewNotPiFile'", "ccc");
             rezs[3] = "0";
             rezs[4] = staticUpdate.GetWillUpdateFileNum(ver);
-            rezs[5] = "0" + staticApp.Conn.Rk("select count(*) as ccc from GongGaoNotReadLib where uid='" + SqlStr(uid) + "'", "ccc");
+            rezs[5] = "0" + staticApp.Conn.Rk("select count(*) as ccc from GongGaoNoReadLib where uid='" + SqlStr(uid) + "'", "ccc");
             rezs[6] = "0" + staticApp.Conn.Rk("select count(*) as ccc from EMailNOReadLib where uid='" + SqlStr(uid) + "'", "ccc");
             Rez = String.Join(",", rezs);
             return true;
@@ -657,7 +657,7 @@ namespace PelleTro
             DataTable xdt = staticApp.Conn.Rt("select * from filepislib where fid='" + SqlStr(datas[1]) + "' order by pinum");
             DataRow fdr = staticApp.Conn.Rr("select * from fileslib where fid='" + SqlStr(datas[1]) + "'");
             int SsyJL = 0;
-            if (xdt != null || xdt.Rows.Count > 0) SsyJL = xdt.Rows.Count;
+            if (xdt != null && xdt.Rows.Count > 0) SsyJL = xdt.Rows.Count;
             if (!(int.Parse(datas[8]) == SsyJL)) datas[8] = SsyJL.ToString();
 
             bool fl = true;
