@@ -90,7 +90,7 @@ END IF; END $$;", c).ExecuteNonQuery();
         return Convert.ToString(cmd.ExecuteScalar());
     }
 
-    //statements split at ; outside string literals; lines holding only GO end a statement too
+    //statements split at ; outside string literals, -- comments left out; lines holding only GO end a statement too
     internal static List<string> Split(string sql)
     {
         var list = new List<string>();
@@ -99,9 +99,10 @@ END IF; END $$;", c).ExecuteNonQuery();
         foreach (string line in sql.Replace("\r", "").Split('\n'))
         {
             if (!quote && line.Trim().Equals("go", StringComparison.OrdinalIgnoreCase)) { list.Add(sb.ToString()); sb.Clear(); continue; }
-            if (!quote && line.TrimStart().StartsWith("--")) continue;
-            foreach (char c in line + "\n")
+            for (int i = 0; i <= line.Length; i++)
             {
+                char c = i < line.Length ? line[i] : '\n';
+                if (!quote && c == '-' && i + 1 < line.Length && line[i + 1] == '-') { i = line.Length - 1; continue; }
                 if (c == '\'') quote = !quote;
                 if (c == ';' && !quote) { list.Add(sb.ToString()); sb.Clear(); }
                 else sb.Append(c);
