@@ -32,6 +32,7 @@ static class Env
         Server.staticApp.MyVER = "1.0.0.0";
         Server.staticApp.MyTitleName = "测试办公室";
         Server.staticApp.MyBrigName = "测试办公室";
+        Server.staticApp.myFileName = "PelleTro";
         File.WriteAllText(Root + "server/Brig.BrG", Server.staticApi.JiaMi("ftp://127.0.0.1/|ftpupd|Pelle#Tro1|"));
         Server.staticUpdate.Init();
         File.WriteAllText(Root + "server/DataSet.Bin", Server.staticApi.JiaMi("127.0.0.1|True|1433|sa|Pelle#Tro1|PelleTroTest|||AllTestOK|False"));

@@ -55,8 +55,8 @@ namespace PelleTro
         /// <returns></returns>
         internal static string GetFileMD5FromFileID(string fid)
         {
-            if (!IsFileName(fid)) return "Error";
             string filep = staticApp.GetFilesDir() + fid + ".0xFF";
+            if (!IsFileName(fid) || !File.Exists(filep)) return "Error";
             return staticSystem.GetFileMd5(filep);
         }
         /// <summary>
@@ -147,7 +147,7 @@ namespace PelleTro
             for (int i = 0; i < dfiles.Length; i++)
             {
                 string[] dd = dfiles[i].Split('`');
-                string wsql = "insert into fileslib (fid,fname,flong,ftype,fdatetime,fowerid,fstate,ftext,fpublic,fupdate,frpback,fsaveas,fdemo,fpisum,freadsum,fdang) values ('" + SqlStr(dd[0]) + "','" + SqlStr(dd[1]) + "'," + SqlNumber(dd[2]) + ",'" + SqlStr(dd[3]) + "','" + SqlStr(dd[4]) + "','" + SqlStr(dd[5]) + "','" + SqlStr(dd[6]) + "','" + SqlStr(dd[7]) + "','" + SqlStr(dArgs[1]) + "','" + SqlStr(dArgs[2]) + "','" + SqlStr(dArgs[3]) + "','" + SqlStr(dArgs[4]) + "','','',0,0,'false')";
+                string wsql = "insert into fileslib (fid,fname,flong,ftype,fdatetime,fowerid,fstate,ftext,fpublic,fupdate,frpback,fsaveas,fdemo,fpisum,freadsum,fdang) values ('" + SqlStr(dd[0]) + "','" + SqlStr(dd[1]) + "'," + SqlNumber(dd[2]) + ",'" + SqlStr(dd[3]) + "','" + SqlStr(dd[4]) + "','" + SqlStr(dd[5]) + "','" + SqlStr(dd[6]) + "','" + SqlStr(dd[7]) + "','" + SqlStr(dArgs[1]) + "','" + SqlStr(dArgs[2]) + "','" + SqlStr(dArgs[3]) + "','" + SqlStr(dArgs[4]) + "','',0,0,'false')";
                 if (!staticApp.Conn.Run(wsql))
                 {
                     fl = false; lasterror = staticApp.Conn.LastErrorString;

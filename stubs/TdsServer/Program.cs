@@ -17,7 +17,6 @@ static class TdsServer
 {
     internal static string Pg = "Host=127.0.0.1;Port=5432;Username=sa;Password=sa";
     internal static string DataDir = "data";
-    static readonly HashSet<string> ready = new HashSet<string>();
 
     static void Main(string[] args)
     {
@@ -70,16 +69,16 @@ static class TdsServer
         if (user != null) { b.Username = user; b.Password = pass; }
         var c = new NpgsqlConnection(b.ConnectionString);
         c.Open();
-        lock (ready)
+        //T-SQL joins strings with +
+        try
         {
-            //T-SQL joins strings with +
-            if (ready.Add(b.Database + "|" + b.Username))
-                new NpgsqlCommand(@"DO $$ BEGIN
+            new NpgsqlCommand(@"DO $$ BEGIN
 IF NOT EXISTS (select 1 from pg_operator where oprname='+' and oprleft='text'::regtype and oprright='text'::regtype) THEN
 CREATE FUNCTION tsql_concat(text,text) RETURNS text LANGUAGE sql IMMUTABLE AS 'select $1 || $2';
 CREATE OPERATOR + (leftarg=text, rightarg=text, function=tsql_concat);
 END IF; END $$;", c).ExecuteNonQuery();
         }
+        catch (PostgresException) { }
         return c;
     }
 
