@@ -102,6 +102,8 @@ static class Env
 class Boxes : IDisposable
 {
     internal readonly StringBuilder Seen = new StringBuilder();
+    //the file name that a file dialog is given
+    internal string FilePath;
     readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
 
     internal Boxes(DialogResult answer = DialogResult.OK)
@@ -110,6 +112,17 @@ class Boxes : IDisposable
         {
             foreach (Form f in Application.OpenForms)
             {
+                if (f.GetType().Name == "DialogForm" && FilePath != null)
+                {
+                    foreach (FieldInfo fi in f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
+                    {
+                        FileDialog d = fi.GetValue(f) as FileDialog;
+                        if (d == null) continue;
+                        ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(d)).Text = FilePath;
+                        ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(d)).PerformClick();
+                    }
+                    break;
+                }
                 if (f.GetType().Name != "MessageBoxForm") continue;
                 FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                 Seen.Append(f.Text + ":" + (text == null ? "" : text.GetValue(f)) + "\n");

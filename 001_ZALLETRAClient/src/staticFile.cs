@@ -191,7 +191,7 @@ namespace ZALLETRA_Client
         {
             System.Drawing.Image img = null;
             string nls;
-            nls = staticApp.AppPath + "Users\\" + staticUser.UserID + "\\temp\\" + ukid + ".Key";
+            nls = staticApp.AppPath + "Users\\" + staticUser.UserID + "\\Temp\\" + ukid + ".Key";
 
             if (File.Exists(nls))
                 img = System.Drawing.Image.FromStream(GetStreamFromFile(nls), true, true);
@@ -208,7 +208,7 @@ namespace ZALLETRA_Client
 
         private static MemoryStream GetStreamFromFile(string p)
         {
-            System.Drawing.Image img = System.Drawing.Image.FromFile(p);
+            System.Drawing.Image img = System.Drawing.Image.FromStream(new MemoryStream(File.ReadAllBytes(p)));
             MemoryStream ms = new MemoryStream();
             img.Save(ms,System.Drawing.Imaging.ImageFormat.Png);
             img.Dispose();
@@ -219,7 +219,7 @@ namespace ZALLETRA_Client
         {
             System.Drawing.Image img = null;
             string nls;
-            nls = staticApp.AppPath + "Users\\" + staticUser.UserID + "\\temp\\" + pid + ".Key";
+            nls = staticApp.AppPath + "Users\\" + staticUser.UserID + "\\Temp\\" + pid + ".Key";
 
             if (File.Exists(nls))
                 img = System.Drawing.Image.FromStream(GetStreamFromFile(nls), true, true);

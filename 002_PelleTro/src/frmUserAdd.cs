@@ -75,7 +75,7 @@ namespace PelleTro
                 return;
             }
             string UsbKeyImgFileName = staticApp.GetUserUsbKeyFileDir() + "img." + txtUid.Text + "." + txtUsbKey.Text + ".0x88";
-            if (picUpic.BackgroundImage != null) picUpic.BackgroundImage.Save(UsbKeyImgFileName, System.Drawing.Imaging.ImageFormat.Png);
+            if (picUpic.BackgroundImage != null) using (System.IO.FileStream fs = new System.IO.FileStream(UsbKeyImgFileName, System.IO.FileMode.Create)) picUpic.BackgroundImage.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
             else System.IO.File.Delete(UsbKeyImgFileName);
             if (chkAllUserIn.Checked)
             {
@@ -148,7 +148,7 @@ namespace PelleTro
                 return;
             }
             string UsbKeyImgFileName = staticApp.GetUserUsbKeyFileDir() + "img." + txtUid.Text + "." + txtUsbKey.Text + ".0x88";
-            if (picUpic.BackgroundImage != null) picUpic.BackgroundImage.Save(UsbKeyImgFileName, System.Drawing.Imaging.ImageFormat.Png);
+            if (picUpic.BackgroundImage != null) using (System.IO.FileStream fs = new System.IO.FileStream(UsbKeyImgFileName, System.IO.FileMode.Create)) picUpic.BackgroundImage.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
             else System.IO.File.Delete(UsbKeyImgFileName);
             if (chkAllUserIn.Checked)
             {

@@ -1,0 +1,118 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+using Server = PelleTro;
+using Client = ZALLETRA_Client;
+
+//Issue 6: the client's own code paths against the running server
+public class ClientTests
+{
+    public ClientTests() { Env.Start(); }
+
+    [Fact]
+    public void ConnectsLogsInAndLoadsUsersAndCounts()
+    {
+        Assert.True(Client.staticNet.ConnServer(), Client.staticNet.LastErrorString);
+        Assert.Equal("测试办公室", Client.staticApp.MyNAME);
+        Env.As("u1", "p1");
+        Assert.Equal("张三", Client.staticUser.UserName);
+        Assert.Equal("Ku1", Client.staticUser.UsbKey);
+        Client.staticApp.GetUserListTablesFromServer();
+        Assert.True(Client.staticApp.UserListTablesNum >= 1);
+        Assert.Contains(Client.staticApp.UserListTables, t => t.StartsWith("systable<.L.>无纸办公室<.L.>") && t.Contains("u1`张三`ON"));
+        Assert.True(Client.staticUser.LoadNetNotFileNum());
+        Assert.Equal("1.0.0.1", Client.staticUser.NotData[0]);
+        Client.staticNet.ServerPort = 1;
+        Assert.False(Client.staticNet.ConnServer());
+        Assert.NotEqual("", Client.staticNet.LastErrorString);
+        Client.staticNet.ServerPort = Env.Port;
+    }
+
+    [Fact]
+    public void OpenDownloadsOnlyWhenMd5DiffersAndUploadOnlyWhenChanged()
+    {
+        Env.As("u1", "p1");
+        string fid = ServerTests.NewFile("u1", "Fo" + Guid.NewGuid().ToString("N"));
+        string src = Env.Root + "client/orig.txt";
+        File.WriteAllText(src, "第一版");
+        Assert.True(Client.staticFile.SendFileToServer(src, fid), Client.staticFile.LastErrorString);
+        Assert.False(Client.staticFile.SendFileToServer(src, fid));
+        Assert.Equal("文件没有经过改变,不用上传!", Client.staticFile.LastErrorString);
+        Env.As("u2", "p2");
+        Client.staticFile.CreateUserDirs("u2");
+        var item = new ListViewItem("报告.txt") { Name = fid };
+        item.SubItems.Add("9");
+        string local = Env.Root + "client/Users/u2/" + fid;
+        Client.staticFile.OpenUsersFile(item, true, "");
+        Assert.Equal("第一版", File.ReadAllText(local));
+        Assert.Equal("第一版", File.ReadAllText(Env.Root + "client/Users/u2/Temp/报告.txt"));
+        File.SetLastWriteTime(local, new DateTime(2020, 1, 1));
+        Client.staticFile.OpenUsersFile(item, true, "");
+        Assert.Equal(new DateTime(2020, 1, 1), File.GetLastWriteTime(local));
+        File.WriteAllText(local, "本地改过");
+        Client.staticFile.OpenUsersFile(item, true, "");
+        Assert.Equal("第一版", File.ReadAllText(local));
+        File.WriteAllText(src, "第二版");
+        Assert.True(Client.staticFile.SendFileToServer(src, fid));
+        Assert.Equal(Client.staticFile.GetFileMd5(src), Env.Ask("MD5|" + fid));
+    }
+
+    [Fact]
+    public void KeyImageAndApprovalImageComeBackAsPictures()
+    {
+        using (var bmp = new Bitmap(30, 12))
+        {
+            foreach (string name in new[] { "img.u1.Ku1.0x88", "Pis.u1.P7.0x99" })
+                using (var fs = new FileStream(Server.staticApp.GetUserUsbKeyFileDir() + name, FileMode.Create)) bmp.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
+        }
+        Env.As("u1", "p1");
+        Client.staticFile.CreateUserDirs("u1");
+        Image key = Client.staticFile.GetUsbKeyImageFromServerOrUsb("u1", "Ku1");
+        Assert.True(key != null, Client.staticNet.LastErrorString);
+        Assert.Equal(new Size(30, 12), key.Size);
+        Assert.Null(Client.staticFile.GetUsbKeyImageFromServerOrUsb("u1", "Kwrong"));
+        Image pi = Client.staticFile.GetUserPiImageFromServerOrUsb("P7", "u1", "");
+        Assert.Equal(new Size(30, 12), pi.Size);
+        Assert.Null(Client.staticFile.GetUserPiImageFromServerOrUsb("P7", "u1", "BADMD5"));
+        Assert.StartsWith("Error|", Client.staticFile.LastErrorString);
+    }
+
+    [Fact]
+    public void MeetingFileComesDownThroughItsLink()
+    {
+        Env.As("u1", "p1");
+        string talk = "T" + Guid.NewGuid().ToString("N");
+        string src = Env.Root + "client/议程.txt";
+        File.WriteAllText(src, "议程内容");
+        Assert.True(Client.staticNet.SendTalkFileToServer(talk, "F1", src));
+        string dest = Env.Root + "client/议程-下载.txt";
+        using (var boxes = new Boxes(DialogResult.No) { FilePath = dest })
+        {
+            Client.staticMess.RunningCmdFromLinkLable("SendFileMess|u1|0|F1|议程.txt|", talk);
+            Assert.Contains("议程.txt", boxes.ToString());
+        }
+        Assert.Equal("议程内容", File.ReadAllText(dest));
+    }
+
+    [Fact]
+    public void MailMadeIntoOneFileGoesUpAndComesBackApart()
+    {
+        Env.As("u1", "p1");
+        string att = Env.Root + "client/附件.bin";
+        File.WriteAllBytes(att, new byte[] { 0, 1, 2, 255, 124, 77 });
+        var table = new Client.frmTable();
+        Assert.StartsWith("SendEmail|OK|", table.SendMail(new[] { "u2" }, "周报", "本周工作", att));
+        Env.As("u2", "p2");
+        string row = Env.Ask("GetMailList|u2|NOREAD|0|").Split('|')[3].Split(new[] { "<.R.>" }, 0)[0];
+        string eid = row.Split(new[] { "<.L.>" }, 0)[0];
+        Assert.Contains("<.L.>周报<.L.>u1<.L.>u2<.L.>1<.L.>", row);
+        string path = Env.Root + "client/mailin/";
+        Directory.CreateDirectory(path);
+        Assert.True(Client.staticNet.GetEMailFileFromServer(eid, path + eid + ".MAL"), Client.staticNet.LastErrorString);
+        Assert.True(Client.staticFile.SplitEMailToMore(path, eid));
+        Assert.Equal("本周工作", File.ReadAllText(path + "DATA"));
+        Assert.Equal(new byte[] { 0, 1, 2, 255, 124, 77 }, File.ReadAllBytes(path + "附件.bin"));
+    }
+}
