@@ -35,7 +35,7 @@ static class Env
         Server.staticApp.myFileName = "PelleTro";
         File.WriteAllText(Root + "server/Brig.BrG", Server.staticApi.JiaMi("ftp://127.0.0.1/|ftpupd|Pelle#Tro1|"));
         Server.staticUpdate.Init();
-        File.WriteAllText(Root + "server/DataSet.Bin", Server.staticApi.JiaMi("127.0.0.1|True|1433|sa|Pelle#Tro1|PelleTroTest|||AllTestOK|False"));
+        WriteDataSet();
         Assert.True(Server.staticApp.Conn.Load(), Server.staticApp.Conn.LastErrorString);
         Server.staticApp.CreateDirs();
         Server.frmLive.Myd = (m, t) => { };
@@ -54,6 +54,11 @@ static class Env
         Sql("insert into UserLib (uid,uname,upass,uusbkey,utype,linestate,lastlogin) values ('u1','张三','p1','Ku1',1,'OFF',getdate())");
         Sql("insert into UserLib (uid,uname,upass,uusbkey,utype,linestate,lastlogin) values ('u2','李四','p2','Ku2',0,'OFF',getdate())");
         Sql("insert into TableUsersLib (ulid,tid,tname,uid,tuid,tuname) values ('sysu1','systable','无纸办公室','sys','u1','张三')");
+    }
+
+    internal static void WriteDataSet()
+    {
+        File.WriteAllText(Root + "server/DataSet.Bin", Server.staticApi.JiaMi("127.0.0.1|True|1433|sa|Pelle#Tro1|PelleTroTest|||AllTestOK|False"));
     }
 
     internal static void MakeDatabase(string name)
@@ -86,6 +91,18 @@ static class Env
         Assert.True(Client.frmLogin.Login(uid, pass), Client.staticNet.LastErrorString);
     }
 
+    //runs the message loop until the condition holds (at most five seconds)
+    internal static bool Pump(Func<bool> until)
+    {
+        DateTime end = DateTime.Now.AddSeconds(5);
+        while (!until() && DateTime.Now < end)
+        {
+            Application.DoEvents();
+            Thread.Sleep(20);
+        }
+        return until();
+    }
+
     internal static void Invoke(object target, string method)
     {
         target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
@@ -104,6 +121,7 @@ class Boxes : IDisposable
     internal readonly StringBuilder Seen = new StringBuilder();
     //the file name that a file dialog is given
     internal string FilePath;
+    Form dialog;
     readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
 
     internal Boxes(DialogResult answer = DialogResult.OK)
@@ -119,7 +137,9 @@ class Boxes : IDisposable
                         FileDialog d = fi.GetValue(f) as FileDialog;
                         if (d == null) continue;
                         ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(d)).Text = FilePath;
-                        ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(d)).PerformClick();
+                        string button = f == dialog ? "cancelButton" : "openSaveButton";
+                        dialog = f;
+                        ((Button)typeof(FileDialog).GetField(button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(d)).PerformClick();
                     }
                     break;
                 }

@@ -29,9 +29,10 @@ namespace ZALLETRA_Client
 
         internal void RunCommand(string cmd)
         {
+            if (IsDisposed) return;
             if (InvokeRequired)
             {
-                Invoke(new Action<string>(RunCommand), cmd);
+                BeginInvoke(new Action<string>(RunCommand), cmd);
                 return;
             }
             string[] d = cmd.Split('|');

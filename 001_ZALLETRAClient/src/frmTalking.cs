@@ -201,23 +201,28 @@ namespace ZALLETRA_Client
             ShowFileMessage(staticUser.UserID, "SendFileMess|" + staticUser.UserID + mess);
         }
 
+        //从其他线程转到窗口的线程; 窗口关闭以后不再显示
+        private bool Elsewhere(Delegate d, params object[] args)
+        {
+            if (IsDisposed) return true;
+            if (!InvokeRequired) return false;
+            try
+            {
+                BeginInvoke(d, args);
+            }
+            catch (InvalidOperationException) { }
+            return true;
+        }
+
         internal void ShowMessage(string mess)
         {
-            if (InvokeRequired)
-            {
-                BeginInvoke(new Action<string>(ShowMessage), mess);
-                return;
-            }
+            if (Elsewhere(new Action<string>(ShowMessage), mess)) return;
             txtHistory.AppendText(DateTime.Now.ToString("HH:mm:ss") + " " + mess + "\r\n");
         }
 
         internal void ShowFileMessage(string uid, string cmd)
         {
-            if (InvokeRequired)
-            {
-                BeginInvoke(new Action<string, string>(ShowFileMessage), uid, cmd);
-                return;
-            }
+            if (Elsewhere(new Action<string, string>(ShowFileMessage), uid, cmd)) return;
             string[] d = cmd.Split('|');
             LinkLabel link = new LinkLabel();
             link.AutoSize = true;
@@ -245,11 +250,7 @@ namespace ZALLETRA_Client
 
         private void SetUserState(string uid, string state, string name)
         {
-            if (InvokeRequired)
-            {
-                BeginInvoke(new Action<string, string, string>(SetUserState), uid, state, name);
-                return;
-            }
+            if (Elsewhere(new Action<string, string, string>(SetUserState), uid, state, name)) return;
             for (int i = 0; i < lstUsers.Items.Count; i++)
             {
                 string[] item = lstUsers.Items[i].ToString().Split(' ');

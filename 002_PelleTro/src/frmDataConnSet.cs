@@ -492,7 +492,7 @@ namespace PelleTro
                 c.Dispose();
                 //恢复后重新开启连接
                 staticApp.Conn = new DataConn();
-                staticApp.Conn.ToOpen();
+                staticApp.Conn.Load();
             }
         } 
 

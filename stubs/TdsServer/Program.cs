@@ -137,11 +137,14 @@ END IF; END $$;", c).ExecuteNonQuery();
         return string.Concat(parts);
     }
 
-    //a Windows path as SQL Server takes it (D:\Backup\x.BAK) is /Backup/x.BAK here
+    //the path as given where its folder is here (e.g. /var/backups/D:/x.BAK); else a Windows path as SQL Server
+    //takes it (D:\Backup\x.BAK, also behind the folder that a file dialog here puts before a typed path) is /Backup/x.BAK
     internal static string LocalPath(string p)
     {
-        if (Regex.IsMatch(p, @"^[A-Za-z]:")) p = p.Substring(2);
-        return p.Replace('\\', '/');
+        p = p.Replace('\\', '/');
+        int i = p.LastIndexOf(':');
+        if (Directory.Exists(Path.GetDirectoryName(p)) || i <= 0 || !char.IsLetter(p[i - 1])) return p;
+        return p.Substring(i + 1);
     }
 
     //pg_dump, pg_restore with the stand-in's own PostgreSQL login
