@@ -2,6 +2,7 @@
 # The update server on 127.0.0.1 (Debian's vsftpd; no stand-in is written): local user ftpupd whose home holds
 # wwwroot/ZALLETRASupdate/<version>/ZALLETRASupdate.dat and the new files that staticUpdate.Start downloads,
 # and wwwroot/ZALLETRA/Users/ where staticUpdate.SaveIpsToBrigServer writes the services' address.
+# It points the server's Brig.BrG (staticApi.JiaMi of url|user|password|) at this server.
 set -e
 PASS=${FTP_PASSWORD:-Pelle#Tro1}
 id ftpupd >/dev/null 2>&1 || useradd -m -d /srv/ftpupd -s /bin/sh ftpupd
@@ -23,3 +24,7 @@ seccomp_sandbox=NO
 CONF
 mkdir -p /var/run/vsftpd/empty
 pgrep -x vsftpd >/dev/null || (vsftpd /etc/vsftpd.conf &)
+bin=../002_PelleTro/src/bin/Debug/net48
+mkdir -p "$bin"
+python3 -c "import sys;k=b'PelleTro@ZALLETRA';d=sys.argv[1].encode();print(''.join('%02X'%(b^k[i%len(k)]) for i,b in enumerate(d)),end='')" \
+	"ftp://127.0.0.1/|ftpupd|$PASS|" >"$bin/Brig.BrG"

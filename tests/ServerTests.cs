@@ -187,11 +187,12 @@ public class ServerTests
         File.WriteAllText(ftp + "new.txt", "version 1.0.0.1");
         Server.staticSet.AutoRunUpdate = true;
         Server.staticApp.MainForm = new Server.frmLive();
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../002_PelleTro/src/bin/Debug/net48/Update.exe"), Env.Root + "server/Update.exe", true);
         using (new Boxes(DialogResult.Yes)) Assert.True(Server.staticUpdate.Start());
-        string path = Env.Root + "server/Update/1.0.0.1/new.txt";
-        Assert.Equal("version 1.0.0.1", File.ReadAllText(path));
+        Assert.Equal("version 1.0.0.1", File.ReadAllText(Env.Root + "server/Update/1.0.0.1/new.txt"));
         Assert.Equal(Env.Root + "server/" + "PelleTro.exe|" + Env.Root + "server/Update\\1.0.0.1\\new.txt," + Env.Root + "server/PelleTro.txt",
             File.ReadAllText(Env.Root + "server/update.ini"));
+        Assert.True(Env.Pump(() => File.Exists(Env.Root + "server/PelleTro.txt")));
         Assert.True(Server.staticUpdate.SaveIpsToBrigServer("127.0.0.1", new[] { 3000, 3001, 3002, 3003 }));
         Assert.Equal("@BELVENIX_BRIG|测试办公室|127.0.0.1,3000,3001,3002,3003|" + Server.staticApp.MyBrigPass + "|",
             Server.staticApi.JieMi(File.ReadAllText("/srv/ftpupd/wwwroot/ZALLETRA/Users/belvenix.测试办公室")));

@@ -60,15 +60,21 @@ namespace ZALLETRA_Client
             return File.Exists("/usr/bin/xdg-open") ? "/usr/bin/xdg-open" : "";
         }
 
+        //路径以 \ 连接, 在其他系统上换成本地的分隔符
+        private static string LocalPath(string path)
+        {
+            return path.Replace('\\', Path.DirectorySeparatorChar);
+        }
+
         internal static int RunExe(string path)
         {
-            return Run(new ProcessStartInfo(path) { UseShellExecute = true });
+            return Run(new ProcessStartInfo(LocalPath(path)) { UseShellExecute = true });
         }
 
         internal static int RunExe(string path, string program)
         {
             if (program == "") return 0;
-            return Run(new ProcessStartInfo(program, "\"" + path + "\"") { UseShellExecute = false });
+            return Run(new ProcessStartInfo(program, "\"" + LocalPath(path) + "\"") { UseShellExecute = false });
         }
 
         private static int Run(ProcessStartInfo psi)

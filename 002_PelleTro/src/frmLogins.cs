@@ -32,7 +32,6 @@ namespace PelleTro
 
         private void cmdCancel_Click(object sender, EventArgs e)
         {
-            staticApp.MyTitleName = "";
             Close();
         }
 

@@ -160,11 +160,17 @@ namespace PelleTro
             return AppPath + "QianMin.exe";
         }
 
+        //程序的路径以 \ 连接, 在其他系统上换成本地的分隔符
+        private static string LocalPath(string path)
+        {
+            return path.Replace('\\', Path.DirectorySeparatorChar);
+        }
+
         internal static void RunExe(string path)
         {
             try
             {
-                Process.Start(path);
+                Process.Start(LocalPath(path));
             }
             catch (Exception e)
             {
@@ -174,7 +180,7 @@ namespace PelleTro
 
         internal static void RunUpdateExe(string path, bool auto)
         {
-            Process.Start(path, auto ? "AUTO" : "");
+            Process.Start(LocalPath(path), auto ? "AUTO" : "");
         }
 
         internal static string GetDateTime()

@@ -25,7 +25,7 @@ static class Update
             Console.WriteLine("updated " + Local(f[1]));
         }
         File.Delete(ini);
-        Process.Start(program);
+        if (File.Exists(program)) Process.Start(program);
         return 0;
     }
 
