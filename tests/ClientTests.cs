@@ -60,6 +60,16 @@ public class ClientTests
     }
 
     [Fact]
+    public void StartedProgramsAreKeptAndEnded()
+    {
+        Assert.NotEqual(0, Client.staticApp.RunExe("30", "/bin/sleep"));
+        Assert.Equal(1, Client.staticProcess.Count);
+        Client.staticProcess.KillProcessAll();
+        Assert.Equal(0, Client.staticProcess.Count);
+        Assert.Equal(0, Client.staticApp.RunExe("x", "/no/such/program"));
+    }
+
+    [Fact]
     public void KeyImageAndApprovalImageComeBackAsPictures()
     {
         using (var bmp = new Bitmap(30, 12))

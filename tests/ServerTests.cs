@@ -43,6 +43,8 @@ public class ServerTests
         Assert.Equal("AddFileReadSum|OK|", Env.Ask("AddFileReadSum|" + fid + "|u2|"));
         Assert.Equal("1", Rk("select freadsum from fileslib where fid='" + fid + "'", "freadsum"));
         Assert.Equal("GetFileReadUserList|u2`李四|", Env.Ask("GetFileReadUserList|u1|" + fid + "|"));
+        Assert.Equal("CutFile|OK", Env.Ask("CutFile|u2|" + fid + "|MyReadFile|MyProFile|"));
+        Assert.Contains(fid + "`", Env.Ask("GetDirAndFileList|u2|MyProFile|/|0|0|"));
         Assert.StartsWith("GetBackFile|OK|", Env.Ask("SetFileInDang|u1|MyProFile|" + fid + "|"));
         string dang = Rk("select fid from fileslib where fname='已归档~报告.txt' and fid like '%" + fid.Substring(1) + "'", "fid");
         Assert.StartsWith("Dang", dang);
@@ -176,6 +178,16 @@ public class ServerTests
             for (int i = before; i < 4; i++) Env.Sql("delete from userlib where uid='w" + i + "'");
             Assert.Equal(before, Server.staticApp.GetUserNum());
         }
+    }
+
+    [Fact]
+    public void DatabaseUpdateFileRunsOnceForItsVersion()
+    {
+        string path = Env.Root + "server/Data/Update.Sql";
+        File.WriteAllText(path, "1.0.0.0|update userlib set uname='系统管理员' where uid='admin'|update userlib set uname='管理员' where uid='admin'");
+        using (new Boxes(DialogResult.Yes)) Assert.True(Server.staticUpdate.UpdateSql());
+        Assert.False(File.Exists(path));
+        Assert.Equal("管理员", Rk("select uname from userlib where uid='admin'", "uname"));
     }
 
     [Fact]

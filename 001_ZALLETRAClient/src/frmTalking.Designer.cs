@@ -45,7 +45,6 @@ namespace ZALLETRA_Client
             // lstUsers
             // 
             this.lstUsers.FormattingEnabled = true;
-            this.lstUsers.ItemHeight = 12;
             this.lstUsers.Location = new System.Drawing.Point(378, 42);
             this.lstUsers.Name = "lstUsers";
             this.lstUsers.Size = new System.Drawing.Size(130, 210);
