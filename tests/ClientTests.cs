@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using Server = PelleTro;
@@ -74,8 +75,16 @@ public class ClientTests
     {
         using (var bmp = new Bitmap(30, 12))
         {
-            foreach (string name in new[] { "img.u1.Ku1.0x88", "Pis.u1.P7.0x99" })
-                using (var fs = new FileStream(Server.staticApp.GetUserUsbKeyFileDir() + name, FileMode.Create)) bmp.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
+            using (var fs = new FileStream(Server.staticApp.GetUserUsbKeyFileDir() + "img.u1.Ku1.0x88", FileMode.Create)) bmp.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
+            var ms = new MemoryStream();
+            bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+            using (var s = Raw.Open(Env.Port + 2, null))
+            {
+                byte[] head = System.Text.Encoding.Default.GetBytes("SendAPiImageFile|P7|u1|" + ms.Length + "|LLQQ|");
+                s.Send(head.Concat(ms.ToArray()).ToArray());
+                s.Shutdown(System.Net.Sockets.SocketShutdown.Send);
+                Assert.Equal(0, s.Receive(new byte[16]));
+            }
         }
         Env.As("u1", "p1");
         Client.staticFile.CreateUserDirs("u1");

@@ -70,6 +70,9 @@ public class WindowTests
     public void MainWindowShowsGroupsAnnouncementsFilesAndChats()
     {
         string fid = ServerTests.NewFile("u1", "Fw" + Guid.NewGuid().ToString("N"));
+        Env.As("u1", "p1");
+        File.WriteAllText(Env.Root + "client/w.txt", "周报");
+        Assert.True(Client.staticNet.SendFileToServer(Env.Root + "client/w.txt", fid));
         Env.Sql("insert into GongGaoLib (gid,gtitle,gtext,gdate) values ('gw','停电','周六停电',getdate())");
         Env.Sql("insert into GongGaoNoReadLib (gid,uid) values ('gw','u2')");
         Env.As("u2", "p2");
@@ -88,6 +91,17 @@ public class WindowTests
             var files = (ListView)C(main, "lvFiles");
             Assert.Equal("报告.txt", files.Items[fid].Text);
             Assert.StartsWith("Files|NewNotReadFile|", (string)files.Items[fid].Tag);
+            files.Items[fid].Selected = true;
+            using (var boxes = new Boxes())
+            {
+                Env.Invoke(main, "cmdOpen_Click");
+                Assert.True(File.Exists(Env.Root + "client/Users/u2/" + fid), boxes.ToString());
+                Directory.CreateDirectory(Env.Root + "client/saveas");
+                Client.staticFile.SaveAsFileFromLV(Env.Root + "client/saveas/x", new[] { files.Items[fid] });
+                Assert.True(File.Exists(Env.Root + "client/saveas/报告.txt"));
+                Env.Invoke(main, "cmdUpload_Click");
+                Assert.Contains("文件没有经过改变,不用上传!", boxes.ToString());
+            }
             u1.Send(System.Text.Encoding.Default.GetBytes("Message|u1|u2|在吗|"));
             Assert.True(Env.Pump(() => Client.staticMess.CashUserFormList.ContainsKey("u1")));
             var chat = (Client.frmCashToUser)Client.staticMess.CashUserFormList["u1"];
