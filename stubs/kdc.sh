@@ -24,5 +24,8 @@ if [ ! -f /var/lib/krb5kdc/principal ]; then
 	kadmin.local -q "addprinc -randkey MSSQLSvc/localhost:1433" >/dev/null
 fi
 pgrep -x krb5kdc >/dev/null || krb5kdc
-echo "$PASS" | kinit pelletro >/dev/null
+for i in 1 2 3 4 5 6 7 8 9 10; do
+	echo "$PASS" | kinit pelletro >/dev/null 2>&1 && break
+	sleep 1
+done
 klist | head -3
