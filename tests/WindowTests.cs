@@ -76,6 +76,7 @@ public class WindowTests
         Env.Sql("insert into GongGaoLib (gid,gtitle,gtext,gdate) values ('gw','停电','周六停电',getdate())");
         Env.Sql("insert into GongGaoNoReadLib (gid,uid) values ('gw','u2')");
         Env.As("u2", "p2");
+        Client.staticFile.CreateUserDirs("u2");
         Client.staticApp.GetUserListTablesFromServer();
         using (Socket u1 = Raw.Open(Env.Port + 3, "HelloZalletraCashServer|Cw|u1|张三|ON|"))
         {
