@@ -72,10 +72,8 @@ namespace PelleTro
             {
                 string tid = dr["tid"].ToString().Trim();
                 DataTable us = Conn.Rt("select rtrim(t.tuid)+'`'+rtrim(t.tuname)+'`'+rtrim(u.linestate) as ttx from TableUsersLib t join UserLib u on u.uid=t.tuid where t.tid=@p0", tid);
-                string[] users = new string[us == null ? 0 : us.Rows.Count];
-                for (int i = 0; i < users.Length; i++) users[i] = us.Rows[i]["ttx"].ToString();
                 if (sb.Length > 0) sb.Append("<.T.>");
-                sb.Append(tid + "<.L.>" + dr["tname"].ToString().Trim() + "<.L.>" + string.Join(",", users));
+                sb.Append(tid + "<.L.>" + dr["tname"].ToString().Trim() + "<.L.>" + Join(us, ","));
             }
             return sb.ToString();
         }
@@ -83,11 +81,7 @@ namespace PelleTro
         //子文件夹: did`dname`bootid`bootname`state 以 <.R.> 分隔
         internal static string GetDirsList(string did, string path, string uid)
         {
-            DataTable dt = Conn.Rt("select rtrim(did)+'`'+rtrim(dname)+'`'+rtrim(bootid)+'`'+rtrim(bootname)+'`'+rtrim(state) as ttx from DirsLib where bootid=@p0 and uid=@p1 order by dname", did, uid);
-            if (dt == null) return "";
-            string[] dirs = new string[dt.Rows.Count];
-            for (int i = 0; i < dirs.Length; i++) dirs[i] = dt.Rows[i]["ttx"].ToString();
-            return string.Join("<.R.>", dirs);
+            return Join(Conn.Rt("select rtrim(did)+'`'+rtrim(dname)+'`'+rtrim(bootid)+'`'+rtrim(bootname)+'`'+rtrim(state) as ttx from DirsLib where bootid=@p0 and uid=@p1 order by dname", did, uid), "<.R.>");
         }
 
         //一页文件, 每个文件的属性以 ` 分隔, 第14项为是否允许另存为; 文件之间以 <.R.> 分隔
@@ -125,11 +119,16 @@ namespace PelleTro
         //已读此文件的用户: uid`uname,...
         internal static string GetFileReadUserList(string uid, string fid)
         {
-            DataTable dt = Conn.Rt("select rtrim(d.uid)+'`'+rtrim(u.uname) as ttx from DirFilesLib d join UserLib u on u.uid=d.uid where d.fid=@p0 and d.did='MyReadFile'", fid);
+            return Join(Conn.Rt("select rtrim(d.uid)+'`'+rtrim(u.uname) as ttx from DirFilesLib d join UserLib u on u.uid=d.uid where d.fid=@p0 and d.did='MyReadFile'", fid), ",");
+        }
+
+        //查询结果的 ttx 列以 sep 连接; 查询失败时为空
+        private static string Join(DataTable dt, string sep)
+        {
             if (dt == null) return "";
-            string[] users = new string[dt.Rows.Count];
-            for (int i = 0; i < users.Length; i++) users[i] = dt.Rows[i]["ttx"].ToString();
-            return string.Join(",", users);
+            string[] rows = new string[dt.Rows.Count];
+            for (int i = 0; i < rows.Length; i++) rows[i] = dt.Rows[i]["ttx"].ToString();
+            return string.Join(sep, rows);
         }
 
         //请求头 ...|LLQQ| 之后的位置, 没有时为0
