@@ -46,9 +46,15 @@ public class ClientTests
         var item = new ListViewItem("报告.txt") { Name = fid };
         item.SubItems.Add("9");
         string local = Env.Root + "client/Users/u2/" + fid;
-        Client.staticFile.OpenUsersFile(item, true, "");
+        Client.staticProcess.KillProcessAll();
+        File.Delete(Env.Root + "client/opened");
+        Assert.NotEqual(0, Client.staticFile.OpenUsersFile(item, true, ""));
         Assert.Equal("第一版", File.ReadAllText(local));
         Assert.Equal("第一版", File.ReadAllText(Env.Root + "client/Users/u2/Temp/报告.txt"));
+        Assert.Equal(1, Client.staticProcess.Count);
+        Assert.True(Env.Pump(() => File.Exists(Env.Root + "client/opened")));
+        Assert.Equal("第一版", File.ReadAllText(Env.Root + "client/opened"));
+        Assert.Equal("1", Server.staticApp.Conn.Rk("select freadsum from fileslib where fid='" + fid + "'", "freadsum"));
         File.SetLastWriteTime(local, new DateTime(2020, 1, 1));
         Client.staticFile.OpenUsersFile(item, true, "");
         Assert.Equal(new DateTime(2020, 1, 1), File.GetLastWriteTime(local));
@@ -63,6 +69,7 @@ public class ClientTests
     [Fact]
     public void StartedProgramsAreKeptAndEnded()
     {
+        Client.staticProcess.KillProcessAll();
         Assert.NotEqual(0, Client.staticApp.RunExe("30", "/bin/sleep"));
         Assert.Equal(1, Client.staticProcess.Count);
         Client.staticProcess.KillProcessAll();
@@ -107,12 +114,16 @@ public class ClientTests
         File.WriteAllText(src, "议程内容");
         Assert.True(Client.staticNet.SendTalkFileToServer(talk, "F1", src));
         string dest = Env.Root + "client/议程-下载.txt";
-        using (var boxes = new Boxes(DialogResult.No) { FilePath = dest })
+        File.Delete(Env.Root + "client/opened");
+        using (var boxes = new Boxes(DialogResult.Yes) { FilePath = dest })
         {
             Client.staticMess.RunningCmdFromLinkLable("SendFileMess|u1|0|F1|议程.txt|", talk);
             Assert.Contains("议程.txt", boxes.ToString());
+            Assert.DoesNotContain("文件打开失败", boxes.ToString());
         }
         Assert.Equal("议程内容", File.ReadAllText(dest));
+        Assert.True(Env.Pump(() => File.Exists(Env.Root + "client/opened")));
+        Assert.Equal("议程内容", File.ReadAllText(Env.Root + "client/opened"));
     }
 
     [Fact]

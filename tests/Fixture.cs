@@ -44,6 +44,13 @@ static class Env
         Assert.True(Server.staticPi.StartListen("127.0.0.1", Port + 2));
         Assert.True(Server.staticCash.AddListen("127.0.0.1", Port + 3));
         Thread.Sleep(300);
+        //xdg-open hands a text file to a script that copies it to client/opened and stays a while
+        Directory.CreateDirectory(Root + "xdg/applications");
+        File.WriteAllText(Root + "xdg/open.sh", "cp \"$1\" " + Root + "client/opened\nexec sleep 3\n");
+        File.WriteAllText(Root + "xdg/applications/pt-open.desktop", "[Desktop Entry]\nType=Application\nName=Open\nExec=/bin/sh " + Root + "xdg/open.sh %f\n");
+        File.WriteAllText(Root + "xdg/mimeapps.list", "[Default Applications]\ntext/plain=pt-open.desktop\n");
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Root + "xdg");
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Root + "xdg");
         Client.staticApp.AppPath = Root + "client/";
         Client.staticApp.MyVER = "1.0.0.0";
         Client.staticNet.ServerIP = "127.0.0.1";

@@ -2,8 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using Server = PelleTro;
 using Client = ZALLETRA_Client;
 
 //Issue 7: the client's windows
@@ -115,6 +118,21 @@ public class WindowTests
         }
     }
 
+    //Issue 11: logged in again elsewhere, the first client's main window goes and its message thread ends.
+    //The first client runs in a domain of its own, as its own program would: its Application.Exit is its own.
+    [Fact]
+    public void ForcedLogoutClosesTheMainWindowAndEndsTheMessageThread()
+    {
+        AppDomain domain = AppDomain.CreateDomain("client A", null, AppDomain.CurrentDomain.SetupInformation);
+        var a = (FirstClient)domain.CreateInstanceAndUnwrap(typeof(FirstClient).Assembly.FullName, typeof(FirstClient).FullName);
+        object before = Server.staticCash.CashUserList["u1"];
+        a.Start();
+        Assert.True(Env.Pump(() => Server.staticCash.CashUserList["u1"] != null && Server.staticCash.CashUserList["u1"] != before));
+        Thread.Sleep(500); //the server's one database connection is still busy with the announcements
+        Assert.StartsWith("LG|OK|u1|", Env.Ask("LG|u1|p1|1.0.0.0|New|"));
+        Assert.Equal("True 重复登录:你的用户编号在其他地方登录，你被迫下线并退出!\n", a.WaitForEnd());
+    }
+
     [Fact]
     public void MeetingPassesTextAndFilesBetweenHostAndMember()
     {
@@ -141,5 +159,34 @@ public class WindowTests
         }
         member.Close();
         host.Close();
+    }
+}
+
+public class FirstClient : MarshalByRefObject
+{
+    Client.frmTable main;
+    Thread thread;
+
+    public void Start()
+    {
+        Client.staticApp.AppPath = Env.Root + "client/";
+        Client.staticNet.ServerIP = "127.0.0.1";
+        Client.staticNet.ServerPort = Env.Port;
+        Client.staticNet.ServerFilePort = Env.Port + 1;
+        Client.staticNet.ServerPiPort = Env.Port + 2;
+        Client.staticNet.ServerMessPort = Env.Port + 3;
+        Env.As("u1", "p1");
+        Client.staticFile.CreateUserDirs("u1");
+        Client.staticApp.GetUserListTablesFromServer();
+        main = new Client.frmTable();
+        main.Show();
+        thread = (Thread)typeof(Client.staticMess).GetField("cashthr", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+    }
+
+    //whether the window went and the message thread ended, and the boxes seen
+    public string WaitForEnd()
+    {
+        using (var boxes = new Boxes())
+            return Env.Pump(() => main.IsDisposed && !thread.IsAlive) + " " + boxes;
     }
 }

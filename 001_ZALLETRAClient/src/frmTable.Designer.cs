@@ -278,7 +278,7 @@ namespace ZALLETRA_Client
             this.Name = "frmTable";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Load += new System.EventHandler(this.frmTable_Load);
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.frmTable_FormClosed);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmTable_FormClosing);
             this.ResumeLayout(false);
             this.PerformLayout();
 

@@ -241,7 +241,8 @@ namespace ZALLETRA_Client
             return staticNet.GetDataFromServer("SendEmail|" + eid + "|" + string.Join("<.L.>", info) + "|SEND|");
         }
 
-        private void frmTable_FormClosed(object sender, FormClosedEventArgs e)
+        //Mono 在其他线程调用 Application.Exit 时只有 FormClosing, 没有 FormClosed
+        private void frmTable_FormClosing(object sender, FormClosingEventArgs e)
         {
             timer.Stop();
             staticMess.CashClose();

@@ -66,9 +66,10 @@ namespace ZALLETRA_Client
             return path.Replace('\\', Path.DirectorySeparatorChar);
         }
 
+        //文档交给本机打开此类文件的程序
         internal static int RunExe(string path)
         {
-            return Run(new ProcessStartInfo(LocalPath(path)) { UseShellExecute = true });
+            return RunExe(path, GetOpenExeForFileType(Path.GetExtension(path)));
         }
 
         internal static int RunExe(string path, string program)

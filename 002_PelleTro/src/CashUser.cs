@@ -137,7 +137,7 @@ namespace PelleTro
         //GongGao|uid|id,id|text<G>text|count|
         private void SendGongGao(string id)
         {
-            DataTable dt = staticApp.Conn.Rt("select g.gid,rtrim(g.gtitle)+'<.L.>'+rtrim(g.gtext) as gg from GongGaoLib g join GongGaoNoReadLib n on n.gid=g.gid where n.uid=@p0 order by g.gdate", id);
+            DataTable dt = staticApp.Conn.Rt("select g.gid,rtrim(g.gtitle)+'<.L.>'+rtrim(cast(g.gtext as nvarchar(max))) as gg from GongGaoLib g join GongGaoNoReadLib n on n.gid=g.gid where n.uid=@p0 order by g.gdate", id);
             if (dt == null || dt.Rows.Count == 0) return;
             string[] ids = new string[dt.Rows.Count];
             string[] texts = new string[dt.Rows.Count];

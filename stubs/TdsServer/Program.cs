@@ -111,7 +111,7 @@ END IF; END $$;", c).ExecuteNonQuery();
         return list.Select(s => s.Trim()).Where(s => s != "").ToList();
     }
 
-    //T-SQL to PostgreSQL, outside string literals: [name], N'..', sys.databases, getdate(), and the type names of a CREATE/ALTER TABLE
+    //T-SQL to PostgreSQL, outside string literals: [name], N'..', sys.databases, getdate(), cast(.. as nvarchar(max)), and the type names of a CREATE/ALTER TABLE
     internal static string Translate(string sql)
     {
         bool ddl = Regex.IsMatch(sql, @"^\s*(create|alter)\s+table\b", RegexOptions.IgnoreCase);
@@ -123,6 +123,7 @@ END IF; END $$;", c).ExecuteNonQuery();
             s = Regex.Replace(s, @"\[((?:[^\]]|\]\])*)\]", m => "\"" + m.Groups[1].Value.Replace("]]", "]").Replace("\"", "\"\"").ToLowerInvariant() + "\"");
             s = Regex.Replace(s, @"\bsys\.databases\b", "(select datname as name, case when datistemplate or datname='postgres' then 1 else oid::int end as database_id from pg_database) as databases", RegexOptions.IgnoreCase);
             s = Regex.Replace(s, @"\bgetdate\(\)", "localtimestamp", RegexOptions.IgnoreCase);
+            s = Regex.Replace(s, @"\bas\s+nvarchar\s*\(max\)", "as text", RegexOptions.IgnoreCase);
             if (ddl)
             {
                 s = Regex.Replace(s, @"\((max)\)", "", RegexOptions.IgnoreCase);
