@@ -99,9 +99,9 @@ static class Env
     }
 
     //runs the message loop until the condition holds (at most five seconds)
-    internal static bool Pump(Func<bool> until)
+    internal static bool Pump(Func<bool> until, int ms = 5000)
     {
-        DateTime end = DateTime.Now.AddSeconds(5);
+        DateTime end = DateTime.Now.AddMilliseconds(ms);
         while (!until() && DateTime.Now < end)
         {
             Application.DoEvents();

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -83,8 +84,7 @@ public class WindowTests
         Client.staticApp.GetUserListTablesFromServer();
         using (Socket u1 = Raw.Open(Env.Port + 3, "HelloZalletraCashServer|Cw|u1|张三|ON|"))
         {
-            var main = new Client.frmTable();
-            main.Show();
+            var main = MainWindow();
             var users = (TreeView)C(main, "tvUsers");
             Assert.Contains(users.Nodes.Cast<TreeNode>(), t => (string)t.Tag == "Tables" && t.Nodes.ContainsKey("u1") && t.Nodes["u1"].Text == "张三");
             var gg = (TreeView)C(main, "tvGG");
@@ -116,6 +116,140 @@ public class WindowTests
             chat.Close();
             main.Close();
         }
+    }
+
+    //Issue 12: the selected file's approval records are listed, each one's image opens, a wrong MD5 shows the error
+    [Fact]
+    public void ApprovalRecordsOfTheSelectedFileShowTheirImages()
+    {
+        string fid = ServerTests.NewFile("u1", "Fi" + Guid.NewGuid().ToString("N"));
+        string[] pids = { "P" + Guid.NewGuid().ToString("N"), "P" + Guid.NewGuid().ToString("N"), "P" + Guid.NewGuid().ToString("N") };
+        for (int i = 0; i < 3; i++)
+        {
+            var ms = new MemoryStream();
+            using (var bmp = new Bitmap(30 + i * 10, 12)) bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+            using (Socket s = Raw.Open(Env.Port + 2, null))
+            {
+                s.Send(System.Text.Encoding.Default.GetBytes("SendAPiImageFile|" + pids[i] + "|u1|" + ms.Length + "|LLQQ|").Concat(ms.ToArray()).ToArray());
+                s.Shutdown(SocketShutdown.Send);
+                Assert.Equal(0, s.Receive(new byte[16]));
+            }
+            string md5 = i == 2 ? "BADMD5" : Server.staticSystem.GetFileMd5(Server.staticApp.GetUserUsbKeyFileDir() + "Pis.u1." + pids[i] + ".0x99");
+            Assert.Equal("CreateFilePiData|OK", System.Text.Encoding.Default.GetString(Raw.Exchange(Env.Port + 2, "CreateFilePiData|u1|Ku1|" + pids[i] + "`" + fid
+                + "`同意`报告.txt`2026-12-02 09:0" + i + ":00`u1``u2`" + i + "`批示" + i + "`否`False`pic`fmd5`Ku1`" + md5)));
+        }
+        Env.As("u2", "p2");
+        Client.staticFile.CreateUserDirs("u2");
+        Client.staticApp.GetUserListTablesFromServer();
+        using (var boxes = new Boxes())
+        {
+            var main = MainWindow();
+            var dirs = (TreeView)C(main, "tvDirs");
+            dirs.SelectedNode = dirs.Nodes["NewNotReadFile"];
+            Assert.True(((ListView)C(main, "lvFiles")).Items.ContainsKey(fid), boxes.ToString());
+            ((ListView)C(main, "lvFiles")).Items[fid].Selected = true;
+            var pis = (ListView)C(main, "lvPis");
+            Env.Invoke(main, "cmdPis_Click");
+            Assert.True(pis.Items.Count == 3, boxes.ToString());
+            Assert.Equal(new[] { "u1 批示0", "u1 批示1", "u1 批示2" }, pis.Items.Cast<ListViewItem>().Select(it => it.Text + " " + it.SubItems[2].Text));
+            for (int i = 0; i < 3; i++)
+            {
+                pis.SelectedItems.Clear();
+                pis.Items[pids[i]].Selected = true;
+                Env.Invoke(main, "lvPis_DoubleClick");
+            }
+            var shown = Application.OpenForms.OfType<Client.frmPicture>().ToList();
+            Assert.Equal(new[] { 30, 40 }, shown.Select(f => Env.Field<PictureBox>(f, "picImage").Image.Width));
+            Assert.Contains("批示图像:Error|校验码不正确!", boxes.ToString());
+            shown.ForEach(f => f.Close());
+            main.Close();
+        }
+    }
+
+    //Issue 12: mail and meetings go to every user of each checked group, also where two groups share a user
+    [Fact]
+    public void CheckedGroupsReceiveMailAndMeetingInvitations()
+    {
+        Env.Sql("insert into TableUsersLib (ulid,tid,tname,uid,tuid,tuname) values ('tgu1','tg','项目组','u2','u1','张三')");
+        Env.As("u2", "p2");
+        Client.staticFile.CreateUserDirs("u2");
+        Client.staticApp.GetUserListTablesFromServer();
+        using (Socket u1 = Raw.Open(Env.Port + 3, "HelloZalletraCashServer|Cg|u1|张三|ON|"))
+        using (var boxes = new Boxes())
+        {
+            var main = MainWindow();
+            var users = (TreeView)C(main, "tvUsers");
+            users.Nodes["systable"].Checked = true;
+            users.Nodes["tg"].Checked = true;
+            C(main, "txtMailTitle").Text = "群组通知";
+            C(main, "txtMailText").Text = "明天放假";
+            Env.Invoke(main, "cmdMailSend_Click");
+            Assert.Contains("SendEmail|OK|", boxes.ToString());
+            Assert.Contains("<.L.>群组通知<.L.>u2<.L.>", Env.Ask("GetMailList|u1|NOREAD|0|"));
+            Env.Invoke(main, "cmdTalk_Click");
+            Assert.StartsWith("CreateTalk|u2||u2`李四`T", Raw.Read(u1));
+            foreach (Form f in Application.OpenForms.OfType<Client.frmTalking>().ToList()) f.Close();
+            main.Close();
+        }
+    }
+
+    //the main window, once the server's one database connection is done with its announcements.
+    //The program opens one message connection; here each window opens its own, and closes it again.
+    static Client.frmTable MainWindow()
+    {
+        typeof(Client.staticMess).GetField("isclosed", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        var main = new Client.frmTable();
+        main.Show();
+        Env.Pump(() => false, 500);
+        return main;
+    }
+
+    //a meeting of u2's and a member window that joins it
+    static Client.frmTalking[] Meeting(string talkID)
+    {
+        Env.As("u2", "p2");
+        var host = new Client.frmTalking(talkID, "127.0.0.1", 0, "u2", "李四", "例会", "周报");
+        host.Show();
+        var member = new Client.frmTalking(talkID, "127.0.0.1", host.Port, "u1", "张三", "例会", "周报");
+        member.Show();
+        Assert.True(Env.Pump(() => host.UserList.Count == 1));
+        return new[] { host, member };
+    }
+
+    //Issue 12: a member's notice goes to the host, who shows it and hands it to the others; the host's reaches the members
+    [Fact]
+    public void MeetingNoticeGoesThroughTheHostToEveryMember()
+    {
+        Client.frmTalking[] m = Meeting("Tn");
+        using (Socket other = Raw.Open(m[0].Port, "JoinTalk|u3|王五|"))
+        {
+            Assert.True(Env.Pump(() => m[0].UserList.Count == 2));
+            C(m[1], "txtSend").Text = "三点开会";
+            Env.Invoke(m[1], "cmdPublic_Click");
+            Assert.Contains("[公告][ u2 ]: 三点开会", C(m[1], "txtHistory").Text);
+            Assert.True(Env.Pump(() => C(m[0], "txtHistory").Text.Contains("[公告][ u2 ]: 三点开会")));
+            string got = "";
+            while (!got.Contains("PublicMessage|All|u2|三点开会")) got += Raw.Read(other);
+            C(m[0], "txtSend").Text = "改到四点";
+            Env.Invoke(m[0], "cmdPublic_Click");
+            Assert.True(Env.Pump(() => C(m[1], "txtHistory").Text.Contains("[公告][ u2 ]: 改到四点")));
+        }
+        m[1].Close();
+        m[0].Close();
+    }
+
+    //Issue 12: the host's Error lines reach the member as system messages
+    [Fact]
+    public void MemberSeesTheHostsErrors()
+    {
+        Client.frmTalking[] m = Meeting("Te");
+        var list = (ListBox)C(m[1], "lstUsers");
+        list.SelectedIndex = list.Items.Add("u9 赵六 ON");
+        C(m[1], "txtSend").Text = "在吗";
+        Env.Invoke(m[1], "cmdSendOne_Click");
+        Assert.True(Env.Pump(() => C(m[1], "txtHistory").Text.Contains("[系统信息]无法连接或者已下线!")));
+        m[1].Close();
+        m[0].Close();
     }
 
     //Issue 11: logged in again elsewhere, the first client's main window goes and its message thread ends.

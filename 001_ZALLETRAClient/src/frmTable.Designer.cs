@@ -28,6 +28,8 @@ namespace ZALLETRA_Client
             this.cmdOpen = new System.Windows.Forms.Button();
             this.cmdSaveAs = new System.Windows.Forms.Button();
             this.cmdUpload = new System.Windows.Forms.Button();
+            this.cmdPis = new System.Windows.Forms.Button();
+            this.lvPis = new System.Windows.Forms.ListView();
             this.tabMail = new System.Windows.Forms.TabPage();
             this.cmbMailBox = new System.Windows.Forms.ComboBox();
             this.cmdMailList = new System.Windows.Forms.Button();
@@ -109,6 +111,8 @@ namespace ZALLETRA_Client
             this.tabFiles.Controls.Add(this.cmdOpen);
             this.tabFiles.Controls.Add(this.cmdSaveAs);
             this.tabFiles.Controls.Add(this.cmdUpload);
+            this.tabFiles.Controls.Add(this.cmdPis);
+            this.tabFiles.Controls.Add(this.lvPis);
             this.tabFiles.UseVisualStyleBackColor = true;
             this.tabFiles.Location = new System.Drawing.Point(4, 22);
             this.tabFiles.Name = "tabFiles";
@@ -133,7 +137,7 @@ namespace ZALLETRA_Client
             this.lvFiles.View = System.Windows.Forms.View.Details;
             this.lvFiles.Location = new System.Drawing.Point(192, 6);
             this.lvFiles.Name = "lvFiles";
-            this.lvFiles.Size = new System.Drawing.Size(442, 476);
+            this.lvFiles.Size = new System.Drawing.Size(442, 330);
             this.lvFiles.TabIndex = 9;
             this.lvFiles.Columns.Add("名称", 240);
             this.lvFiles.Columns.Add("大小", 80);
@@ -168,6 +172,29 @@ namespace ZALLETRA_Client
             this.cmdUpload.Text = "上传修改";
             this.cmdUpload.UseVisualStyleBackColor = true;
             this.cmdUpload.Click += new System.EventHandler(this.cmdUpload_Click);
+            // 
+            // cmdPis
+            // 
+            this.cmdPis.Location = new System.Drawing.Point(311, 488);
+            this.cmdPis.Name = "cmdPis";
+            this.cmdPis.Size = new System.Drawing.Size(75, 25);
+            this.cmdPis.TabIndex = 23;
+            this.cmdPis.Text = "批示记录";
+            this.cmdPis.UseVisualStyleBackColor = true;
+            this.cmdPis.Click += new System.EventHandler(this.cmdPis_Click);
+            // 
+            // lvPis
+            // 
+            this.lvPis.FullRowSelect = true;
+            this.lvPis.View = System.Windows.Forms.View.Details;
+            this.lvPis.Location = new System.Drawing.Point(192, 342);
+            this.lvPis.Name = "lvPis";
+            this.lvPis.Size = new System.Drawing.Size(442, 140);
+            this.lvPis.TabIndex = 24;
+            this.lvPis.Columns.Add("批示人", 80);
+            this.lvPis.Columns.Add("日期", 130);
+            this.lvPis.Columns.Add("批示", 220);
+            this.lvPis.DoubleClick += new System.EventHandler(this.lvPis_DoubleClick);
             // 
             // tabMail
             // 
@@ -297,6 +324,8 @@ namespace ZALLETRA_Client
         private System.Windows.Forms.Button cmdOpen;
         private System.Windows.Forms.Button cmdSaveAs;
         private System.Windows.Forms.Button cmdUpload;
+        private System.Windows.Forms.Button cmdPis;
+        private System.Windows.Forms.ListView lvPis;
         private System.Windows.Forms.TabPage tabMail;
         private System.Windows.Forms.ComboBox cmbMailBox;
         private System.Windows.Forms.Button cmdMailList;

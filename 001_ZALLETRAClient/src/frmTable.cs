@@ -100,6 +100,38 @@ namespace ZALLETRA_Client
                 if (staticFile.OpenUsersFile(item, true, "") == 0) MessageBox.Show(staticFile.LastErrorString, item.Text);
         }
 
+        //选中文件的批示记录: GetFilePisData|OK|fid|pid`fid`ptype`fname`pdatetime`puid`...`pdata`...`pMd5`,...
+        private void cmdPis_Click(object sender, EventArgs e)
+        {
+            lvPis.Items.Clear();
+            if (lvFiles.SelectedItems.Count == 0) return;
+            string[] d = staticNet.GetDataFromPiServer("GetFilePisData|" + lvFiles.SelectedItems[0].Name + "|" + staticUser.UserID + "|").Split('|');
+            if (d.Length < 4 || d[1] != "OK")
+            {
+                MessageBox.Show(d.Length > 2 ? d[2] : staticNet.LastErrorString, "批示记录");
+                return;
+            }
+            foreach (string r in d[3].Split(','))
+            {
+                string[] p = r.Split('`');
+                if (p.Length < 16) continue;
+                ListViewItem item = lvPis.Items.Add(p[0], p[5], "");
+                item.SubItems.Add(p[4]);
+                item.SubItems.Add(p[9]);
+                item.Tag = p[15];
+            }
+        }
+
+        //批示人的签名图像
+        private void lvPis_DoubleClick(object sender, EventArgs e)
+        {
+            if (lvPis.SelectedItems.Count == 0) return;
+            ListViewItem item = lvPis.SelectedItems[0];
+            Image img = staticFile.GetUserPiImageFromServerOrUsb(item.Name, item.Text, item.Tag.ToString());
+            if (img == null) MessageBox.Show(staticFile.LastErrorString, "批示图像");
+            else new frmPicture(img).Show();
+        }
+
         private void cmdSaveAs_Click(object sender, EventArgs e)
         {
             ListViewItem[] items = new ListViewItem[lvFiles.CheckedItems.Count];
@@ -128,10 +160,18 @@ namespace ZALLETRA_Client
             else new frmCashToUser(node.Name, node.Text).Show();
         }
 
+        //选中的用户, 以及选中的群组中的每个用户
+        private Hashtable CheckedUsers()
+        {
+            Hashtable users = staticMess.GetUserListFromTvUsersChecked(tvUsers);
+            foreach (DictionaryEntry u in staticMess.GetUserListFromTvTablesChecked(tvUsers)) users[u.Key] = u.Value;
+            return users;
+        }
+
         //会议: 主持人的 frmTalking 侦听, 再向选中的用户发出 CreateTalk
         private void cmdTalk_Click(object sender, EventArgs e)
         {
-            Hashtable users = staticMess.GetUserListFromTvUsersChecked(tvUsers);
+            Hashtable users = CheckedUsers();
             users.Remove(staticUser.UserID);
             if (users.Count == 0)
             {
@@ -213,7 +253,7 @@ namespace ZALLETRA_Client
         //写邮件: INFO, DATA, 附件合成一个文件上传, 再发布给选中的用户
         private void cmdMailSend_Click(object sender, EventArgs e)
         {
-            Hashtable users = staticMess.GetUserListFromTvUsersChecked(tvUsers);
+            Hashtable users = CheckedUsers();
             if (users.Count == 0 || txtMailTitle.Text.Trim() == "")
             {
                 MessageBox.Show("请填写标题并选中收件人!", "邮件");

@@ -23,6 +23,7 @@ namespace ZALLETRA_Client
             this.cmdSendAll = new System.Windows.Forms.Button();
             this.cmdSendOne = new System.Windows.Forms.Button();
             this.cmdFile = new System.Windows.Forms.Button();
+            this.cmdPublic = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // laInfo
@@ -97,11 +98,22 @@ namespace ZALLETRA_Client
             this.cmdFile.UseVisualStyleBackColor = true;
             this.cmdFile.Click += new System.EventHandler(this.cmdFile_Click);
             // 
+            // cmdPublic
+            // 
+            this.cmdPublic.Location = new System.Drawing.Point(190, 362);
+            this.cmdPublic.Name = "cmdPublic";
+            this.cmdPublic.Size = new System.Drawing.Size(75, 25);
+            this.cmdPublic.TabIndex = 8;
+            this.cmdPublic.Text = "公 告";
+            this.cmdPublic.UseVisualStyleBackColor = true;
+            this.cmdPublic.Click += new System.EventHandler(this.cmdPublic_Click);
+            // 
             // frmTalking
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(520, 400);
+            this.Controls.Add(this.cmdPublic);
             this.Controls.Add(this.cmdFile);
             this.Controls.Add(this.cmdSendOne);
             this.Controls.Add(this.cmdSendAll);
@@ -127,5 +139,6 @@ namespace ZALLETRA_Client
         private System.Windows.Forms.Button cmdSendAll;
         private System.Windows.Forms.Button cmdSendOne;
         private System.Windows.Forms.Button cmdFile;
+        private System.Windows.Forms.Button cmdPublic;
     }
 }

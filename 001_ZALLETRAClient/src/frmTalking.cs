@@ -120,8 +120,10 @@ namespace ZALLETRA_Client
                         else if (ss[0] == "TalkOFF" && ss.Length >= 2)
                             SetUserState(ss[1], "OFF");
                         else if (ss[0] == "TalkUsers" && ss.Length >= 2)
+                        {
                             foreach (string u in ss[1].Split(','))
                                 if (u.Split('`').Length == 2) SetUserState(u.Split('`')[0], "ON", u.Split('`')[1]);
+                        }
                         else if (ss[0] == "Error" && ss.Length >= 2)
                             ShowMessage("[系统信息]" + ss[1]);
                     }
@@ -181,6 +183,18 @@ namespace ZALLETRA_Client
             }
             else if (!SendToHost("Talking|" + (to == hostUid ? "AdminUser" : to) + "|" + staticUser.UserName + "|" + text)) return;
             ShowMessage("[ 我 ]对[ " + lstUsers.SelectedItem + " ]说:\r\n    " + text);
+            txtSend.Text = "";
+        }
+
+        //会议公告: PublicMessage|All|uid|text, 成员发给主持人, 由主持人的 TalkUserData 转给所有成员
+        private void cmdPublic_Click(object sender, EventArgs e)
+        {
+            string text = txtSend.Text.Replace("|", "｜");
+            if (text.Trim() == "") return;
+            string mess = "PublicMessage|All|" + staticUser.UserID + "|" + text;
+            if (isHost) SendToAll(mess);
+            else if (!SendToHost(mess)) return;
+            ShowPublicMessage(staticUser.UserID, text);
             txtSend.Text = "";
         }
 

@@ -58,7 +58,7 @@ namespace ZALLETRA_Client
                 {
                     for (int j = 0; j < nod.Nodes.Count; j++)
                     {
-                        allUserHastable.Add(nod.Nodes[j].Name.Trim(), nod.Nodes[j].Text.Trim());
+                        allUserHastable[nod.Nodes[j].Name.Trim()] = nod.Nodes[j].Text.Trim();
 
                     }
                 }

@@ -35,6 +35,13 @@ namespace ZALLETRA_Client
             return r == null ? "Error" : Encoding.Default.GetString(r);
         }
 
+        //批示端口的指令, 回答是文本
+        internal static string GetDataFromPiServer(string cmd)
+        {
+            byte[] r = Request(ServerPiPort, Encoding.Default.GetBytes(cmd), null);
+            return r == null ? "Error" : Encoding.Default.GetString(r);
+        }
+
         private static byte[] Request(int port, byte[] head, string file)
         {
             try

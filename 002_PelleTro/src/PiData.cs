@@ -59,7 +59,7 @@ namespace PelleTro
 					}
 					else
 					{
-						text2 = "GetFilePisData|NO|没有找到信息," + this.lasterror + "|";
+						text2 = "GetFilePisData|NO|没有找到信息," + staticSystem.lasterror + "|";
 					}
 					this.Myd("请求文件批示信息:" + array2[1], "P");
 					this.Psend.Send(Encoding.Default.GetBytes(text2));
@@ -86,7 +86,7 @@ namespace PelleTro
 					}
 					if (!flag)
 					{
-						string text2 = "Error|" + this.lasterror;
+						string text2 = "Error|" + staticSystem.lasterror;
 						this.Psend.Send(Encoding.Default.GetBytes(text2));
 					}
 				}
