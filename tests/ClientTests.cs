@@ -77,21 +77,26 @@ public class ClientTests
         Assert.Equal(0, Client.staticApp.RunExe("x", "/no/such/program"));
     }
 
+    //u1's approval image pid, as the signature program uploads it to the approval port
+    internal static void SendPiImage(string pid, Image img)
+    {
+        var ms = new MemoryStream();
+        img.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+        using (var s = Raw.Open(Env.Port + 2, null))
+        {
+            s.Send(System.Text.Encoding.Default.GetBytes("SendAPiImageFile|" + pid + "|u1|" + ms.Length + "|LLQQ|").Concat(ms.ToArray()).ToArray());
+            s.Shutdown(System.Net.Sockets.SocketShutdown.Send);
+            Assert.Equal(0, s.Receive(new byte[16]));
+        }
+    }
+
     [Fact]
     public void KeyImageAndApprovalImageComeBackAsPictures()
     {
         using (var bmp = new Bitmap(30, 12))
         {
             using (var fs = new FileStream(Server.staticApp.GetUserUsbKeyFileDir() + "img.u1.Ku1.0x88", FileMode.Create)) bmp.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
-            var ms = new MemoryStream();
-            bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-            using (var s = Raw.Open(Env.Port + 2, null))
-            {
-                byte[] head = System.Text.Encoding.Default.GetBytes("SendAPiImageFile|P7|u1|" + ms.Length + "|LLQQ|");
-                s.Send(head.Concat(ms.ToArray()).ToArray());
-                s.Shutdown(System.Net.Sockets.SocketShutdown.Send);
-                Assert.Equal(0, s.Receive(new byte[16]));
-            }
+            SendPiImage("P7", bmp);
         }
         Env.As("u1", "p1");
         Client.staticFile.CreateUserDirs("u1");

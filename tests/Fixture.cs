@@ -51,6 +51,15 @@ static class Env
         File.WriteAllText(Root + "xdg/mimeapps.list", "[Default Applications]\ntext/plain=pt-open.desktop\n");
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Root + "xdg");
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Root + "xdg");
+        PointClient();
+        Sql("insert into UserLib (uid,uname,upass,uusbkey,utype,linestate,lastlogin) values ('u1','张三','p1','Ku1',1,'OFF',getdate())");
+        Sql("insert into UserLib (uid,uname,upass,uusbkey,utype,linestate,lastlogin) values ('u2','李四','p2','Ku2',0,'OFF',getdate())");
+        Sql("insert into TableUsersLib (ulid,tid,tname,uid,tuid,tuname) values ('sysu1','systable','无纸办公室','sys','u1','张三')");
+    }
+
+    //the client's folder and the test server's address, as frmNetSet would save them
+    internal static void PointClient()
+    {
         Client.staticApp.AppPath = Root + "client/";
         Client.staticApp.MyVER = "1.0.0.0";
         Client.staticNet.ServerIP = "127.0.0.1";
@@ -58,9 +67,6 @@ static class Env
         Client.staticNet.ServerFilePort = Port + 1;
         Client.staticNet.ServerPiPort = Port + 2;
         Client.staticNet.ServerMessPort = Port + 3;
-        Sql("insert into UserLib (uid,uname,upass,uusbkey,utype,linestate,lastlogin) values ('u1','张三','p1','Ku1',1,'OFF',getdate())");
-        Sql("insert into UserLib (uid,uname,upass,uusbkey,utype,linestate,lastlogin) values ('u2','李四','p2','Ku2',0,'OFF',getdate())");
-        Sql("insert into TableUsersLib (ulid,tid,tname,uid,tuid,tuname) values ('sysu1','systable','无纸办公室','sys','u1','张三')");
     }
 
     internal static void WriteDataSet()

@@ -126,14 +126,7 @@ public class WindowTests
         string[] pids = { "P" + Guid.NewGuid().ToString("N"), "P" + Guid.NewGuid().ToString("N"), "P" + Guid.NewGuid().ToString("N") };
         for (int i = 0; i < 3; i++)
         {
-            var ms = new MemoryStream();
-            using (var bmp = new Bitmap(30 + i * 10, 12)) bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-            using (Socket s = Raw.Open(Env.Port + 2, null))
-            {
-                s.Send(System.Text.Encoding.Default.GetBytes("SendAPiImageFile|" + pids[i] + "|u1|" + ms.Length + "|LLQQ|").Concat(ms.ToArray()).ToArray());
-                s.Shutdown(SocketShutdown.Send);
-                Assert.Equal(0, s.Receive(new byte[16]));
-            }
+            using (var bmp = new Bitmap(30 + i * 10, 12)) ClientTests.SendPiImage(pids[i], bmp);
             string md5 = i == 2 ? "BADMD5" : Server.staticSystem.GetFileMd5(Server.staticApp.GetUserUsbKeyFileDir() + "Pis.u1." + pids[i] + ".0x99");
             Assert.Equal("CreateFilePiData|OK", System.Text.Encoding.Default.GetString(Raw.Exchange(Env.Port + 2, "CreateFilePiData|u1|Ku1|" + pids[i] + "`" + fid
                 + "`同意`报告.txt`2026-12-02 09:0" + i + ":00`u1``u2`" + i + "`批示" + i + "`否`False`pic`fmd5`Ku1`" + md5)));
@@ -270,12 +263,8 @@ public class WindowTests
     [Fact]
     public void MeetingPassesTextAndFilesBetweenHostAndMember()
     {
-        Env.As("u2", "p2");
-        var host = new Client.frmTalking("Tw", "127.0.0.1", 0, "u2", "李四", "例会", "周报");
-        host.Show();
-        var member = new Client.frmTalking("Tw", "127.0.0.1", host.Port, "u1", "张三", "例会", "周报");
-        member.Show();
-        Assert.True(Env.Pump(() => host.UserList.Count == 1));
+        Client.frmTalking[] m = Meeting("Tw");
+        Client.frmTalking host = m[0], member = m[1];
         using (Socket other = Raw.Open(host.Port, "JoinTalk|u1|张三|"))
         {
             Assert.True(Env.Pump(() => host.UserList.Count == 2));
@@ -303,12 +292,7 @@ public class FirstClient : MarshalByRefObject
 
     public void Start()
     {
-        Client.staticApp.AppPath = Env.Root + "client/";
-        Client.staticNet.ServerIP = "127.0.0.1";
-        Client.staticNet.ServerPort = Env.Port;
-        Client.staticNet.ServerFilePort = Env.Port + 1;
-        Client.staticNet.ServerPiPort = Env.Port + 2;
-        Client.staticNet.ServerMessPort = Env.Port + 3;
+        Env.PointClient();
         Env.As("u1", "p1");
         Client.staticFile.CreateUserDirs("u1");
         Client.staticApp.GetUserListTablesFromServer();

@@ -105,7 +105,7 @@ namespace ZALLETRA_Client
         {
             lvPis.Items.Clear();
             if (lvFiles.SelectedItems.Count == 0) return;
-            string[] d = staticNet.GetDataFromPiServer("GetFilePisData|" + lvFiles.SelectedItems[0].Name + "|" + staticUser.UserID + "|").Split('|');
+            string[] d = staticNet.GetDataFromServer("GetFilePisData|" + lvFiles.SelectedItems[0].Name + "|" + staticUser.UserID + "|", staticNet.ServerPiPort).Split('|');
             if (d.Length < 4 || d[1] != "OK")
             {
                 MessageBox.Show(d.Length > 2 ? d[2] : staticNet.LastErrorString, "批示记录");

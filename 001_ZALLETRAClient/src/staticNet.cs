@@ -31,14 +31,13 @@ namespace ZALLETRA_Client
         //发送一个指令, 返回服务器的回答; 失败时为 Error
         internal static string GetDataFromServer(string cmd)
         {
-            byte[] r = Request(ServerPort, Encoding.Default.GetBytes(cmd), null);
-            return r == null ? "Error" : Encoding.Default.GetString(r);
+            return GetDataFromServer(cmd, ServerPort);
         }
 
-        //批示端口的指令, 回答是文本
-        internal static string GetDataFromPiServer(string cmd)
+        //指令端口以外的端口 (批示端口) 上的指令
+        internal static string GetDataFromServer(string cmd, int port)
         {
-            byte[] r = Request(ServerPiPort, Encoding.Default.GetBytes(cmd), null);
+            byte[] r = Request(port, Encoding.Default.GetBytes(cmd), null);
             return r == null ? "Error" : Encoding.Default.GetString(r);
         }
 
