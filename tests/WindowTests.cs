@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -245,19 +246,54 @@ public class WindowTests
         m[0].Close();
     }
 
-    //Issue 11: logged in again elsewhere, the first client's main window goes and its message thread ends.
-    //The first client runs in a domain of its own, as its own program would: its Application.Exit is its own.
+    //Issue 11, 15: logged in again elsewhere, the first client (the program itself, in a folder of its own) shows the box
+    //and ends without logging the user out: the new login keeps its message link and u1 stays ON.
+    //A message link that the server closes ends the new login's message thread.
     [Fact]
     public void ForcedLogoutClosesTheMainWindowAndEndsTheMessageThread()
     {
-        AppDomain domain = AppDomain.CreateDomain("client A", null, AppDomain.CurrentDomain.SetupInformation);
-        var a = (FirstClient)domain.CreateInstanceAndUnwrap(typeof(FirstClient).Assembly.FullName, typeof(FirstClient).FullName);
+        string dir = Env.Root + "clientA/";
+        Directory.CreateDirectory(dir);
+        File.Copy(typeof(Client.staticApp).Assembly.Location, dir + "ZALLETRAClient.exe", true);
+        Client.staticApp.AppPath = dir;
+        Client.staticApp.SaveServerNetData();
+        Client.staticFile.SaveAutoLoginData("u1", "p1", 1, 1);
+        Env.PointClient();
         object before = Server.staticCash.CashUserList["u1"];
-        a.Start();
-        Assert.True(Env.Pump(() => Server.staticCash.CashUserList["u1"] != null && Server.staticCash.CashUserList["u1"] != before));
-        Thread.Sleep(500); //the server's one database connection is still busy with the announcements
-        Assert.StartsWith("LG|OK|u1|", Env.Ask("LG|u1|p1|1.0.0.0|New|"));
-        Assert.Equal("True 重复登录:你的用户编号在其他地方登录，你被迫下线并退出!\n", a.WaitForEnd());
+        using (Process a = Process.Start(new ProcessStartInfo("mono", "ZALLETRAClient.exe") { WorkingDirectory = dir, UseShellExecute = false }))
+        {
+            Assert.True(Env.Pump(() => Server.staticCash.CashUserList["u1"] != null && Server.staticCash.CashUserList["u1"] != before, 20000));
+            Thread.Sleep(500); //the server's one database connection is still busy with the announcements
+            Env.As("u1", "p1");
+            var main = MainWindow();
+            //Mono writes a window's WM_NAME as the UTF-8 of its title's UTF-8 bytes read as Latin-1; xdotool's search reads WM_NAME
+            string box = "", name = System.Text.Encoding.GetEncoding(28591).GetString(System.Text.Encoding.UTF8.GetBytes("重复登录"));
+            Assert.True(Env.Pump(() => (box = Xdo("search --name " + name)) != ""));
+            Xdo("windowfocus " + box + " key Return");
+            Assert.True(a.WaitForExit(10000));
+            Assert.Equal("ON", Server.staticApp.Conn.Rk("select linestate from userlib where uid='u1'", "linestate"));
+            using (Socket u2 = Raw.Open(Env.Port + 3, "HelloZalletraCashServer|Cf|u2|李四|ON|"))
+            {
+                Thread.Sleep(200);
+                u2.Send(System.Text.Encoding.Default.GetBytes("Message|u2|u1|还在吗|"));
+                Assert.True(Env.Pump(() => Client.staticMess.MessageUserList.ContainsKey("u2") || Client.staticMess.CashUserFormList.ContainsKey("u2")));
+            }
+            var thread = (Thread)typeof(Client.staticMess).GetField("cashthr", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            ((Server.CashUser)Server.staticCash.CashUserList["u1"]).Close();
+            Assert.True(Env.Pump(() => !thread.IsAlive));
+            foreach (Form f in Application.OpenForms.OfType<Client.frmCashToUser>().ToList()) f.Close();
+            main.Close();
+        }
+    }
+
+    static string Xdo(string args)
+    {
+        using (Process p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true }))
+        {
+            string o = p.StandardOutput.ReadToEnd().Trim();
+            p.WaitForExit();
+            return o;
+        }
     }
 
     [Fact]
@@ -282,29 +318,5 @@ public class WindowTests
         }
         member.Close();
         host.Close();
-    }
-}
-
-public class FirstClient : MarshalByRefObject
-{
-    Client.frmTable main;
-    Thread thread;
-
-    public void Start()
-    {
-        Env.PointClient();
-        Env.As("u1", "p1");
-        Client.staticFile.CreateUserDirs("u1");
-        Client.staticApp.GetUserListTablesFromServer();
-        main = new Client.frmTable();
-        main.Show();
-        thread = (Thread)typeof(Client.staticMess).GetField("cashthr", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-    }
-
-    //whether the window went and the message thread ended, and the boxes seen
-    public string WaitForEnd()
-    {
-        using (var boxes = new Boxes())
-            return Env.Pump(() => main.IsDisposed && !thread.IsAlive) + " " + boxes;
     }
 }

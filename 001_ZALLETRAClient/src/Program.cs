@@ -65,7 +65,7 @@ namespace ZALLETRA_Client
 
             mes = new frmMessage();
             mes.Show(); mes.SetMessage("正在下线... ...");
-            staticNet.GetDataFromServer("LogOut|" + staticUser.UserID + "|");
+            if (staticUser.LoginOK) staticNet.GetDataFromServer("LogOut|" + staticUser.UserID + "|");
             mes.Close(); mes.Dispose();
         }
     }

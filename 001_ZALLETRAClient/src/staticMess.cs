@@ -217,7 +217,11 @@ namespace ZALLETRA_Client
                     stm.Dispose();
                 }
                 else
-                    cmd = "";
+                {
+                    working = false;
+
+                    break;
+                }
                 if (cmd != "")
                 {
 
@@ -240,6 +244,7 @@ namespace ZALLETRA_Client
                 {
                     System.Windows.Forms.MessageBox.Show("你的用户编号在其他地方登录，你被迫下线并退出!", "重复登录", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     working = false;
+                    staticUser.LoginOK = false;
 
                     Application.Exit();
 
