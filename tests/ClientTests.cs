@@ -51,6 +51,7 @@ public class ClientTests
         Assert.NotEqual(0, Client.staticFile.OpenUsersFile(item, true, ""));
         Assert.Equal("第一版", File.ReadAllText(local));
         Assert.Equal("第一版", File.ReadAllText(Env.Root + "client/Users/u2/Temp/报告.txt"));
+        Assert.True(Client.staticFile.CompareLNFile(fid));
         Assert.Equal(1, Client.staticProcess.Count);
         Assert.True(Env.Pump(() => File.Exists(Env.Root + "client/opened")));
         Assert.Equal("第一版", File.ReadAllText(Env.Root + "client/opened"));
@@ -129,6 +130,11 @@ public class ClientTests
         Assert.Equal("议程内容", File.ReadAllText(dest));
         Assert.True(Env.Pump(() => File.Exists(Env.Root + "client/opened")));
         Assert.Equal("议程内容", File.ReadAllText(Env.Root + "client/opened"));
+        using (var boxes = new Boxes { FilePath = dest, Cancel = true })
+        {
+            Client.staticMess.RunningCmdFromLinkLable("SendFileMess|u1|0|F1|议程.txt|", talk);
+            Assert.Equal("", boxes.ToString());
+        }
     }
 
     [Fact]
@@ -149,5 +155,6 @@ public class ClientTests
         Assert.True(Client.staticFile.SplitEMailToMore(path, eid));
         Assert.Equal("本周工作", File.ReadAllText(path + "DATA"));
         Assert.Equal(new byte[] { 0, 1, 2, 255, 124, 77 }, File.ReadAllBytes(path + "附件.bin"));
+        Assert.StartsWith("Error|", System.Text.Encoding.Default.GetString(Raw.Exchange(Env.Port + 1, "GetEMailFile|admin|" + eid + "|")));
     }
 }

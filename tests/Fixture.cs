@@ -134,6 +134,8 @@ class Boxes : IDisposable
     internal readonly StringBuilder Seen = new StringBuilder();
     //the file name that a file dialog is given
     internal string FilePath;
+    //the file dialog is cancelled instead
+    internal bool Cancel;
     Form dialog;
     readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
 
@@ -150,7 +152,7 @@ class Boxes : IDisposable
                         FileDialog d = fi.GetValue(f) as FileDialog;
                         if (d == null) continue;
                         ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(d)).Text = FilePath;
-                        string button = f == dialog ? "cancelButton" : "openSaveButton";
+                        string button = f == dialog || Cancel ? "cancelButton" : "openSaveButton";
                         dialog = f;
                         ((Button)typeof(FileDialog).GetField(button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(d)).PerformClick();
                     }

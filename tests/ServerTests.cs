@@ -45,13 +45,14 @@ public class ServerTests
         Assert.Equal("GetFileReadUserList|u2`李四|", Env.Ask("GetFileReadUserList|u1|" + fid + "|"));
         Assert.Equal("CutFile|OK", Env.Ask("CutFile|u2|" + fid + "|MyReadFile|MyProFile|"));
         Assert.Contains(fid + "`", Env.Ask("GetDirAndFileList|u2|MyProFile|/|0|0|"));
-        Assert.StartsWith("GetBackFile|OK|", Env.Ask("SetFileInDang|u1|MyProFile|" + fid + "|"));
+        Assert.StartsWith("SetFileInDang|OK|", Env.Ask("SetFileInDang|u1|MyProFile|" + fid + "|"));
         string dang = Rk("select fid from fileslib where fname='已归档~报告.txt' and fid like '%" + fid.Substring(1) + "'", "fid");
         Assert.StartsWith("Dang", dang);
         Assert.StartsWith("DeleteFile|NO|", Env.Ask("DeleteFile|" + dang + "|u1|"));
         string other = NewFile("u1", "Fb" + Guid.NewGuid().ToString("N"));
         Assert.Equal("GetBackFile|OK|成功回收文件:," + other + "|", Env.Ask("GetBackFileFromServer|u1|" + other + "|"));
         Assert.Equal("", Rk("select fid from fileslib where fid='" + other + "'", "fid"));
+        Assert.Equal("GetBackFile|OK|,,回收失败文件:,Fnone没有文件记录!|", Env.Ask("GetBackFileFromServer|u1|Fnone|"));
     }
 
     [Fact]
@@ -60,17 +61,18 @@ public class ServerTests
         string did = "D" + Guid.NewGuid().ToString("N");
         Assert.StartsWith("CreateDir|OK|", Env.Ask("CreateDir|u1|" + did + "`报告`MyProFile`我的文件夹`正常|"));
         Assert.Contains(did + "`报告`MyProFile", Env.Ask("GetDirAndFileList|u1|MyProFile|/|0|0|"));
+        Assert.StartsWith("ReNameDir|NO|", Env.Ask("ReNameDir|" + did + "|别人的|u2|"));
         Assert.Equal("ReNameDir|OK|", Env.Ask("ReNameDir|" + did + "|总结|u1|"));
         Assert.Equal("CutDir|OK", Env.Ask("CutDir|u1|" + did + "|MyOwerFile|我发的文件|"));
         Assert.Contains(did + "`总结`MyOwerFile", Env.Ask("GetDirAndFileList|u1|MyOwerFile|/|0|0|"));
         Assert.Equal("DeleteDir|OK|", Env.Ask("DeleteDir|" + did + "|u1|"));
         Assert.DoesNotContain(did, Env.Ask("GetDirAndFileList|u1|MyOwerFile|/|0|0|"));
-        Assert.StartsWith("DeleteFile|NO|", Env.Ask("DeleteDir|x|MyProFile|"));
+        Assert.StartsWith("DeleteDir|NO|", Env.Ask("DeleteDir|x|MyProFile|"));
     }
 
-    static string Mail(string eid, string state)
+    static string Mail(string eid, string state, string to = "u2")
     {
-        string info = string.Join("<.L.>", new[] { "EML@BELVENIX", eid, "u1", "u2", "2026-12-01 10:00:00", "通知", "", "", "", "", "0", "" });
+        string info = string.Join("<.L.>", new[] { "EML@BELVENIX", eid, "u1", to, "2026-12-01 10:00:00", "通知", "", "", "", "", "0", "" });
         return Env.Ask("SendEmail|" + eid + "|" + info + "|" + state + "|");
     }
 
@@ -91,6 +93,22 @@ public class ServerTests
         Assert.Equal("UpdateEMailState|OK|", Env.Ask("UpdateEMailState|u1|" + draft + "|"));
         Assert.Contains(draft, Env.Ask("GetMailList|u2|NOREAD|0|"));
         Assert.Contains(draft, Env.Ask("GetMailList|u1|SEND|0|"));
+        //the sender's own permanent delete leaves the mail to its recipient
+        string kept = "E" + Guid.NewGuid().ToString("N");
+        Mail(kept, "SEND");
+        Env.Ask("DeleteEMail|u1|SEND|" + kept + "|");
+        Assert.Equal("DeleteEMail|OK|", Env.Ask("DeleteEMail|u1|DEL|" + kept + "|"));
+        Assert.Contains(kept, Env.Ask("GetMailList|u2|NOREAD|0|"));
+        //a draft saved twice is listed once; sent to two users it is sent, and one's delete leaves it to the other
+        string two = "E" + Guid.NewGuid().ToString("N");
+        Mail(two, "TEMP", "u2,admin");
+        Mail(two, "TEMP", "u2,admin");
+        Assert.Single(Env.Ask("GetMailList|u1|TEMP|0|").Split(new[] { "<.R.>" }, 0), r => r.Contains(two));
+        Assert.Equal("UpdateEMailState|OK|", Env.Ask("UpdateEMailState|u1|" + two + "|"));
+        Assert.Equal("SEND", Rk("select estate from emaillib where eid='" + two + "'", "estate"));
+        Env.Ask("DeleteEMail|u2|NOREAD|" + two + "|");
+        Env.Ask("DeleteEMail|u2|DEL|" + two + "|");
+        Assert.Contains(two, Env.Ask("GetMailList|admin|NOREAD|0|"));
     }
 
     [Fact]
@@ -114,10 +132,16 @@ public class ServerTests
         Assert.Contains(tid + "<.L.>项目组<.L.>u2`李四`", tables);
         Assert.Contains("systable<.L.>无纸办公室<.L.>", tables);
         Assert.StartsWith("GetUserList|OK|u1`张三`", Env.Ask("GetUserListWithTj|u1|utype=1|"));
+        Assert.Equal("GetUserList|OK|u1`张三`" + Rk("select linestate from userlib where uid='u1'", "linestate") + "|", Env.Ask("GetUserListWithTj|u1|uname=张三|"));
         Assert.StartsWith("ChangePW|NO|", Env.Ask("ChangePW|u2|bad|x|"));
         Assert.Equal("ChangePW|OK|", Env.Ask("ChangePW|u2|p2|p2new|"));
         Assert.Equal("ChangePW|OK|", Env.Ask("ChangePW|u2|p2new|p2|"));
         Assert.StartsWith("Error|NO|", Env.Ask("NoSuchCommand|x|"));
+        //a command short of fields, and a client gone before its request, end only their own connection
+        Assert.Empty(Raw.Exchange(Env.Port, "GetMailList|u1|"));
+        using (var gone = Raw.Open(Env.Port, null)) gone.LingerState = new System.Net.Sockets.LingerOption(true, 0);
+        System.Threading.Thread.Sleep(300);
+        Assert.StartsWith("GetUserList|OK|u1`", Env.Ask("GetUserListWithTj|u1|utype=1|"));
     }
 
     [Fact]
@@ -130,6 +154,10 @@ public class ServerTests
         Assert.StartsWith("GetFilePisData|OK|" + fid + "|" + pi.Split('`')[0] + "`", System.Text.Encoding.Default.GetString(Raw.Exchange(Env.Port + 2, "GetFilePisData|" + fid + "|u1|")));
         Assert.Equal("1", Rk("select fpisum from fileslib where fid='" + fid + "'", "fpisum"));
         Assert.Equal("u2", Env.Ask("GetNotPisUsers|" + fid + "|").Split('|')[2]);
+        //a client gone before its request ends only its own connection
+        using (var gone = Raw.Open(Env.Port + 2, null)) gone.LingerState = new System.Net.Sockets.LingerOption(true, 0);
+        System.Threading.Thread.Sleep(300);
+        Assert.StartsWith("GetFilePisData|OK|" + fid + "|", System.Text.Encoding.Default.GetString(Raw.Exchange(Env.Port + 2, "GetFilePisData|" + fid + "|u1|")));
     }
 
     [Fact]
@@ -195,10 +223,15 @@ public class ServerTests
     {
         string ftp = "/srv/ftpupd/wwwroot/ZALLETRASupdate/1.0.0.0/";
         Directory.CreateDirectory(ftp);
-        File.WriteAllText(ftp + "ZALLETRASupdate.dat", "1.0.0.1|new.txt,,PelleTro.txt|修正");
         File.WriteAllText(ftp + "new.txt", "version 1.0.0.1");
         Server.staticSet.AutoRunUpdate = true;
         Server.staticApp.MainForm = new Server.frmLive();
+        //one file of the version missing on the server: nothing is handed over
+        File.WriteAllText(ftp + "ZALLETRASupdate.dat", "1.0.0.1|new.txt,,PelleTro.txt|gone.txt,,Other.txt|修正");
+        File.Delete(Env.Root + "server/update.ini");
+        using (new Boxes(DialogResult.Yes)) Server.staticUpdate.Start();
+        Assert.False(File.Exists(Env.Root + "server/update.ini"));
+        File.WriteAllText(ftp + "ZALLETRASupdate.dat", "1.0.0.1|new.txt,,PelleTro.txt|修正");
         File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../002_PelleTro/src/bin/Debug/net48/Update.exe"), Env.Root + "server/Update.exe", true);
         using (new Boxes(DialogResult.Yes)) Assert.True(Server.staticUpdate.Start());
         Assert.Equal("version 1.0.0.1", File.ReadAllText(Env.Root + "server/Update/1.0.0.1/new.txt"));

@@ -75,31 +75,34 @@ public class StandInTests
     [Fact]
     public void SettingsWindowAttachesDetachesBacksUpRestoresAndDrops()
     {
+        //the typed SQL login is used, also with no Windows sign-in at hand
+        Environment.SetEnvironmentVariable("KRB5CCNAME", "FILE:" + Env.Root + "no-ticket");
+        System.Data.SqlClient.SqlConnection.ClearAllPools();
         string dir = Env.Root + "db/D:/";
         Directory.CreateDirectory(dir);
-        Env.MakeDatabase("PelleTroFiles");
-        var f = Window("PelleTroFiles");
+        Env.MakeDatabase("Pelle_Files");
+        var f = Window("Pelle_Files");
         f.Tag = "AllTestOK";
-        using (var boxes = new Boxes(DialogResult.OK) { FilePath = dir + "PelleTroFiles_1.BAK" })
+        using (var boxes = new Boxes(DialogResult.OK) { FilePath = dir + "Pelle_Files_1.BAK" })
         {
             Env.Invoke(f, "cmdBackDatabase_Click");
             Assert.True(boxes.ToString().Contains("成功"), boxes.ToString());
-            Assert.True(File.Exists(dir + "PelleTroFiles_1.BAK"), boxes.ToString());
+            Assert.True(File.Exists(dir + "Pelle_Files_1.BAK"), boxes.ToString());
             Env.Invoke(f, "button2_Click");
-            Assert.Contains("删除数据库PelleTroFiles成功!", boxes.ToString());
+            Assert.Contains("删除数据库Pelle_Files成功!", boxes.ToString());
             Env.Invoke(f, "cmbReBackDatabase_Click");
             Assert.Contains("操作成功", boxes.ToString());
-            Assert.Equal("admin", Rows("PelleTroFiles", "select uid from userlib")[0]);
-            File.Copy(dir + "PelleTroFiles_1.BAK", dir + "Files.mdf");
+            Assert.Equal("admin", Rows("Pelle_Files", "select uid from userlib")[0]);
+            File.Copy(dir + "Pelle_Files_1.BAK", dir + "Files.mdf");
             File.WriteAllText(dir + "Files_Log.ldf", "");
             Env.Invoke(f, "button1_Click_1");
-            Assert.Contains("分离数据库PelleTroFiles成功!", boxes.ToString());
+            Assert.Contains("分离数据库Pelle_Files成功!", boxes.ToString());
             Server.staticApp.Conn.Load();
             f.Controls.Find("txtMdf", true)[0].Text = dir + "Files.mdf";
             f.Controls.Find("txtLog", true)[0].Text = dir + "Files_Log.ldf";
             Env.Invoke(f, "cmdAppDatabase_Click");
             Assert.Contains("文件附加成功", boxes.ToString());
-            Assert.Equal("admin", Rows("PelleTroFiles", "select uid from userlib")[0]);
+            Assert.Equal("admin", Rows("Pelle_Files", "select uid from userlib")[0]);
         }
     }
 

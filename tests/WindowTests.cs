@@ -64,6 +64,7 @@ public class WindowTests
         ((CheckBox)C(f, "chkSave")).Checked = true;
         Env.Invoke(f, "cmdOK_Click");
         Assert.True(Client.staticUser.LoginOK);
+        Assert.NotEqual("p1", File.ReadAllText(Env.Root + "client/SAD.bin").Split('|')[1]);
         Assert.Equal("张三", Client.staticUser.UserName);
         var again = new Client.frmLogin();
         Assert.Equal("p1", C(again, "txtPass").Text);
@@ -104,6 +105,7 @@ public class WindowTests
                 Directory.CreateDirectory(Env.Root + "client/saveas");
                 Client.staticFile.SaveAsFileFromLV(Env.Root + "client/saveas/x", new[] { files.Items[fid] });
                 Assert.True(File.Exists(Env.Root + "client/saveas/报告.txt"));
+                Client.staticFile.SaveAsFileFromLV(Env.Root + "client/saveas/x", new[] { files.Items[fid] });
                 Env.Invoke(main, "cmdUpload_Click");
                 Assert.Contains("文件没有经过改变,不用上传!", boxes.ToString());
             }
@@ -228,6 +230,7 @@ public class WindowTests
             Env.Invoke(m[0], "cmdPublic_Click");
             Assert.True(Env.Pump(() => C(m[1], "txtHistory").Text.Contains("[公告][ u2 ]: 改到四点")));
         }
+        Assert.True(Env.Pump(() => C(m[0], "txtHistory").Text.Contains("[系统信息]会员[ 王五 ]离开会议!")));
         m[1].Close();
         m[0].Close();
     }
@@ -307,6 +310,8 @@ public class WindowTests
             other.Send(System.Text.Encoding.Default.GetBytes("Talking|ALL|张三|大家好"));
             Assert.True(Env.Pump(() => C(host, "txtHistory").Text.Contains("[ 张三 ]对[ 大家 ]说:")));
             Assert.True(Env.Pump(() => C(member, "txtHistory").Text.Contains("大家好")));
+            other.Send(System.Text.Encoding.Default.GetBytes("Talking|AdminUser|张三|一\r\nTalking|AdminUser|张三|二\r\n"));
+            Assert.True(Env.Pump(() => C(host, "txtHistory").Text.Contains("[ 张三 ]对[ 我 ]说:\r\n    二")));
             C(host, "txtSend").Text = "开始";
             Env.Invoke(host, "cmdSendAll_Click");
             Assert.True(Env.Pump(() => C(member, "txtHistory").Text.Contains("[ 李四 ]对[ 大家 ]说:\r\n    开始")));

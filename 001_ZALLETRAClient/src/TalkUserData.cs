@@ -56,14 +56,18 @@ namespace ZALLETRA_Client
                             msBuffer.Close();
                             msBuffer.Dispose();
                         }
+                        else
+                            working = false;
                     }
                     catch
                     {
                         rstr = "";
+                        working = false;
                     }
-                    if (rstr != "")
+                    //每条消息以换行结束, 一次读到的几条逐条处理
+                    foreach (string rline in rstr.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
                     {
-                        string[] ss = rstr.Split('|');
+                        string[] ss = rline.Split('|');
                         if (ss[0] == "Talking")
                         {
                             if (ss[1] == "AdminUser" || ss[1] == staticUser.UserID)
@@ -75,6 +79,7 @@ namespace ZALLETRA_Client
                                 {
                                     //发给所有用户
                                     string ms = "";
+                                    lock (UserList)
                                     foreach (DictionaryEntry v in UserList)
                                     {
                                         if (v.Value != null)
@@ -117,6 +122,7 @@ namespace ZALLETRA_Client
                                 if (ss[1] == "ALL")
                                 {
                                     //Foreach用户
+                                    lock (UserList)
                                     foreach (object v in UserList.Values)
                                     {
                                         TalkUserData td = (TalkUserData)v;
@@ -159,6 +165,7 @@ namespace ZALLETRA_Client
                                 if (ss[0] == "PublicMessage")
                                 {
                                     //发起公告   PublicMessage|Group/All|UserID|Message
+                                    lock (UserList)
                                     foreach (object v in UserList.Values)
                                     {
                                         TalkUserData td = (TalkUserData)v;
@@ -166,7 +173,7 @@ namespace ZALLETRA_Client
                                         {
                                             try
                                             {
-                                                td.SendMess(rstr);
+                                                td.SendMess(rline);
                                             }
                                             catch
                                             {
@@ -181,6 +188,7 @@ namespace ZALLETRA_Client
                                     {
                                         // 离开处理
                                         My.SetUserState(UserID, "OFF");
+                                        lock (UserList)
                                         foreach (DictionaryEntry v in UserList)
                                         {
                                             if (v.Value != null && ((TalkUserData)v.Value).socket != null && ((TalkUserData)v.Value).UserID != UserID)
@@ -228,11 +236,12 @@ namespace ZALLETRA_Client
                 working = false;
                 if (socket != null)
                 {
-                    socket.Shutdown(SocketShutdown.Both);
+                    try { socket.Shutdown(SocketShutdown.Both); }
+                    catch { }
                     socket.Close();
                     socket.Dispose();
                 }
-                UserList[UserID] = null;
+                lock (UserList) UserList[UserID] = null;
                 My.ShowMessage("[系统信息]会员[ " + UserName + " ]离开会议!");
                 mythr.Abort(); mythr = null;
             }

@@ -21,8 +21,12 @@ namespace ZALLETRA_Client
         private void frmCashToUser_Load(object sender, EventArgs e)
         {
             staticMess.CashUserFormList[uid] = this;
-            ArrayList list = staticMess.MessageUserList[uid] as ArrayList;
-            staticMess.MessageUserList.Remove(uid);
+            ArrayList list;
+            lock (staticMess.MessageUserList)
+            {
+                list = staticMess.MessageUserList[uid] as ArrayList;
+                staticMess.MessageUserList.Remove(uid);
+            }
             if (list != null)
                 foreach (string cmd in list) RunCommand(cmd);
         }

@@ -56,7 +56,8 @@ namespace ZALLETRA_Client
         private void timer_Tick(object sender, EventArgs e)
         {
             if (staticGG.Gid.Count != tvGG.Nodes.Count) staticGG.Load(tvGG);
-            ArrayList from = new ArrayList(staticMess.MessageUserList.Keys);
+            ArrayList from;
+            lock (staticMess.MessageUserList) from = new ArrayList(staticMess.MessageUserList.Keys);
             foreach (string uid in from)
             {
                 TreeNode[] nodes = tvUsers.Nodes.Find(uid, true);

@@ -144,7 +144,7 @@ namespace ZALLETRA_Client
         {
             try
             {
-                host.Send(Encoding.Default.GetBytes(mess));
+                host.Send(Encoding.Default.GetBytes(mess + "\r\n"));
                 return true;
             }
             catch (Exception e)

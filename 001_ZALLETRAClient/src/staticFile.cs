@@ -3,6 +3,7 @@ using System.Text;
 using System.Net.Sockets;
 using System.IO;
 using System.Windows.Forms;
+using System.Security.Cryptography;
 
 namespace ZALLETRA_Client
 {
@@ -16,6 +17,8 @@ namespace ZALLETRA_Client
         internal static void SaveAutoLoginData(string id, string pw, int sa, int au)
         {
             string aa, bb;
+            //密码以当前用户的 DPAPI 加密保存
+            if (pw != "") pw = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(pw), null, DataProtectionScope.CurrentUser));
             aa = id + "|" + pw + "|" + sa + "|" + au;
             bb = staticApp.AppPath + "SAD.bin";
             SaveTextFile(bb, aa);
@@ -41,7 +44,10 @@ namespace ZALLETRA_Client
         internal static string LoadAutoLoginData()
         {
             string path = staticApp.AppPath + "SAD.bin";
-            return ReadTextFile(path);
+            string[] d = ReadTextFile(path).Split('|');
+            try { if (d.Length >= 4 && d[1] != "") d[1] = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(d[1]), null, DataProtectionScope.CurrentUser)); }
+            catch { d[1] = ""; }
+            return string.Join("|", d);
         }
         internal static string ReadTextFile(string pa)
         {
@@ -166,9 +172,7 @@ namespace ZALLETRA_Client
 
         internal static bool CompareLNFile(string FileID)
         {
-            string nls;
-            nls = staticApp.AppPath + "Users\\" + staticUser.UserID + "\\" + FileID;
-            return CompareLNFile(FileID, nls);
+            return CompareLNFile(FileID, staticUser.UserID);
         }
 
         internal static bool CompareLNFile(string FileID, string uid)
@@ -212,6 +216,7 @@ namespace ZALLETRA_Client
             MemoryStream ms = new MemoryStream();
             img.Save(ms,System.Drawing.Imaging.ImageFormat.Png);
             img.Dispose();
+            ms.Position = 0;
             return ms;
         }
 
@@ -259,7 +264,7 @@ namespace ZALLETRA_Client
                     if (ls12.Length >= 16)
                         if (ls12[14] != "" && bool.Parse(ls12[14]))
                         {
-                            File.Copy(cl, pl);
+                            File.Copy(cl, pl, true);
                             ls.Checked = false;
                         }
                         else
@@ -396,6 +401,7 @@ namespace ZALLETRA_Client
             {
                 int k = 0;
                 b = 0;
+                Array.Clear(bb, a, bb.Length - a);
 
                 k = staticNet.FindEMKeyEndFromByteArray(bb, b);
                 while (k > 0)

@@ -96,7 +96,7 @@ namespace ZALLETRA_Client
             if (cmdlist.Length < 5 || cmdlist[0] != "SendFileMess") return;
             SaveFileDialog fileDialog = new SaveFileDialog();
             fileDialog.FileName = cmdlist[4];
-            fileDialog.ShowDialog();
+            if (fileDialog.ShowDialog() != DialogResult.OK) return;
             string filepath = fileDialog.FileName;
 
             if (staticNet.GetTalkFileFromServer(talkID, cmdlist[3], filepath, cmdlist[2] == "1"))
@@ -107,7 +107,7 @@ namespace ZALLETRA_Client
                     bool isPublic = false;
                     string extend = filepath.Substring(filepath.LastIndexOf('.') + 1);
                     string openexe = "";
-                    isPublic = "exe,bat,com,doc,xls,ppt,docx,xlsx,pdf,rar,txt,jpg,html,htm".IndexOf(extend.ToLower()) >= 0;
+                    isPublic = Array.IndexOf("exe,bat,com,doc,xls,ppt,docx,xlsx,pdf,rar,txt,jpg,html,htm".Split(','), extend.ToLower()) >= 0;
 
                     if (!isPublic)
                     {
@@ -139,7 +139,7 @@ namespace ZALLETRA_Client
             if (isclosed) return isclosed;
             SendData("ExitCash|" + staticUser.UserID + "|" + staticUser.UserName + "|");
             isclosed = true;
-            if (cashthr != null && cashthr.IsAlive) cashthr.Abort();
+            if (cashthr != null && cashthr.IsAlive && cashthr != Thread.CurrentThread) cashthr.Abort();
             cashconn.Close();
             cashconn.Dispose();
             return isclosed;
@@ -161,6 +161,7 @@ namespace ZALLETRA_Client
             {
                 cashconn.Connect(new IPEndPoint(IPAddress.Parse(staticNet.ServerIP), staticNet.ServerMessPort));
                 working = true;
+                isclosed = false;
                 MyCashGuid = "C" + Guid.NewGuid().ToString();
                 cashthr = new Thread(new ThreadStart(GetServerMessage));
 
@@ -287,6 +288,7 @@ namespace ZALLETRA_Client
                     }
                     else
                     {
+                        lock (MessageUserList)
                         if (MessageUserList.ContainsKey(cmdlist[1]))
                         {
                             ArrayList messlist = (ArrayList)MessageUserList[cmdlist[1]];

@@ -102,7 +102,7 @@ namespace PelleTro
                     sql = sql.ToLower();
                     // After a data-changing statement the connection is closed and reopened before
                     // returning.
-                    if (sql.IndexOf("update") > 0 || sql.IndexOf("insert") > 0 || sql.IndexOf("delete") > 0)
+                    if (sql.IndexOf("update") >= 0 || sql.IndexOf("insert") >= 0 || sql.IndexOf("delete") >= 0)
                     {
                         conn.Close();
                         conn.Open();
@@ -321,6 +321,7 @@ namespace PelleTro
                     {
 
                         connstr = GetConnStrFromArrary(d,mode);
+                        conn.Dispose();
                         conn = new SqlConnection(connstr);
                         try
                         {
@@ -332,9 +333,9 @@ namespace PelleTro
                             // connection opened, so a failed open keeps the earlier values.
                             ConnDataSet = sg.Split('|');
                         }
-                        catch
+                        catch (Exception e)
                         {
-
+                            lasterrorstring = e.Message;
                         }
 
                     }
@@ -404,7 +405,7 @@ namespace PelleTro
             if (mode)
                 rs = rs + "Integrated Security=" + by[9].Trim() + ";";
             else
-                rs += "Integrated Security=SSPI";
+                rs += "Integrated Security=" + by[9].Trim();
             return rs;
         }
 
@@ -455,7 +456,7 @@ namespace PelleTro
             {
                 conn.Open();               
             }
-            catch { }
+            catch (Exception e) { lasterrorstring = e.Message; }
 
         }
 
@@ -464,9 +465,9 @@ namespace PelleTro
             bool rs = false;
             if (conn.State == ConnectionState.Open)
             {
+                string sql = "insert into PicLib(pid,picture,pdatetime) values(@pid,@img,'" + staticApp.GetDateTime() + "')";
                 try
                 {
-                    string sql = "insert into PicLib(pid,picture,pdatetime) values(@pid,@img,'" + staticApp.GetDateTime() + "')";
                     SqlCommand cmd = new SqlCommand(sql, conn);
                     cmd.Parameters.AddWithValue("@pid", id ?? "");
                     cmd.Parameters.Add("@img",SqlDbType.Image).Value=data;  
@@ -493,9 +494,9 @@ namespace PelleTro
             lasterrorstring = "";
             if (conn.State == ConnectionState.Open)
             {
+                string sql = "update PicLib set picture=@img,pdatetime='" + staticApp.GetDateTime() + "' where pid=@pid";
                 try
                 {
-                    string sql = "update PicLib set picture=@img,pdatetime='" + staticApp.GetDateTime() + "' where pid=@pid";
                     SqlCommand cmd = new SqlCommand(sql, conn);
                     cmd.Parameters.Add("@img", SqlDbType.Image).Value = data;
                     cmd.Parameters.AddWithValue("@pid", id ?? "");

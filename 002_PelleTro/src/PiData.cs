@@ -73,7 +73,7 @@ namespace PelleTro
 					}
 					if (!flag)
 					{
-						string text2 = "Error|" + this.lasterror;
+						string text2 = "Error|" + staticSystem.lasterror;
 						this.Psend.Send(Encoding.Default.GetBytes(text2));
 					}
 				}
@@ -99,7 +99,7 @@ namespace PelleTro
 					}
 					else
 					{
-						text2 = "Error|" + this.lasterror + "|";
+						text2 = "Error|" + staticSystem.lasterror + "|";
 					}
 					this.Psend.Send(Encoding.Default.GetBytes(text2));
 				}
@@ -113,7 +113,8 @@ namespace PelleTro
 			{
 				this.lasterror = ex.Message;
 			}
-			this.Psend.Shutdown(SocketShutdown.Both);
+			try { this.Psend.Shutdown(SocketShutdown.Both); }
+			catch { }
 			this.exitOK = true;
 			this.Stop();
 		}

@@ -25,10 +25,11 @@ namespace PelleTro
 		internal static bool SaveFile(string path, byte[] data, bool fm)
 			{
 			//执行文件的写入
+			FileStream FS = null;
 			try
 				{
 				// With fm false, an existing longer file keeps its bytes past data.Length.
-				FileStream FS = new FileStream(path, (fm) ? FileMode.Create : FileMode.OpenOrCreate);
+				FS = new FileStream(path, (fm) ? FileMode.Create : FileMode.OpenOrCreate);
 				FS.Write(data, 0, data.Length);
 				FS.Close();
 				FS.Dispose();
@@ -36,6 +37,7 @@ namespace PelleTro
 				}
 			catch (Exception Me)
 				{
+				if (FS != null) FS.Close();
 				lasterror = Me.Message;
 				return false;
 				}
@@ -43,9 +45,10 @@ namespace PelleTro
 		internal static string ReadFile(string PMain)
 			{
 			if (!File.Exists(PMain)) return "";
+			FileStream FS = null;
 			try
 				{
-				FileStream FS = new FileStream(PMain, FileMode.Open);
+				FS = new FileStream(PMain, FileMode.Open);
 				long fsl = FS.Length;
 				int HadRead = 0;
 				byte[] bb = new byte[fsl];
@@ -59,6 +62,7 @@ namespace PelleTro
 				}
 			catch (Exception Me)
 				{
+				if (FS != null) FS.Close();
 				lasterror = Me.ToString();
 				return "";
 				}

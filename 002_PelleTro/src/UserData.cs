@@ -28,8 +28,19 @@ namespace PelleTro
 
         internal void Start()
         {
-            thr = new Thread(new ThreadStart(GotoRunCommand));
+            thr = new Thread(new ThreadStart(RunCommandAndStop));
             thr.Start();
+        }
+
+        //命令出错(字段不足, 数字不对, 对方已断开)时也要关闭连接, 不让线程的异常结束程序
+        private void RunCommandAndStop()
+        {
+            try
+            {
+                GotoRunCommand();
+            }
+            catch { }
+            Stop();
         }
         internal void Stop()
         {
@@ -197,7 +208,7 @@ namespace PelleTro
                     }
                     else
                     {
-                        redata = "DeleteFile|NO|系统目录无法删除!|";
+                        redata = "DeleteDir|NO|系统目录无法删除!|";
                     }
                     send.Send(System.Text.Encoding.Default.GetBytes(redata), SocketFlags.None);
                 }
@@ -238,8 +249,8 @@ namespace PelleTro
                     string filedata;
                     redata = "";
                     if (staticSystem.SetFileInDang(revalues[1], revalues[2], revalues[3], out filedata))
-                        redata = "GetBackFile|OK|" + filedata + "|";
-                    else redata = "GetBackFile|NO|" + filedata + "|";
+                        redata = "SetFileInDang|OK|" + filedata + "|";
+                    else redata = "SetFileInDang|NO|" + filedata + "|";
                     send.Send(System.Text.Encoding.Default.GetBytes(redata), SocketFlags.None);
 
                 }
@@ -262,7 +273,7 @@ namespace PelleTro
                     if (staticSystem.GetUserNotData(revalues[1], revalues[2], out redata))
                         strinfo += "OK|" + revalues[1] + "|" + redata+"|";
                     else
-                        strinfo = "NO|" +  staticSystem.lasterror;
+                        strinfo += "NO|" +  staticSystem.lasterror;
 
                     send.Send(System.Text.Encoding.Default.GetBytes(strinfo), SocketFlags.None);
                 }
@@ -313,7 +324,7 @@ namespace PelleTro
                 }
                 else if (revalues[0] == "ClearTalkFileAll")  //ClearTalkFileAll | UID
                 {
-                    redata = staticSystem.DeleteFileFromDir(staticApp.GetTalkFileDir() + revalues[1]);
+                    redata = staticSystem.IsFileName(revalues[1]) ? staticSystem.DeleteFileFromDir(staticApp.GetTalkFileDir() + revalues[1]) : "文件名不正确!";
                     send.Send(System.Text.Encoding.Default.GetBytes(redata), SocketFlags.None);
                 }
                 else if (revalues[0] == "GetTalkFileMd5") //GetTalkFileMd5 | talkid
@@ -474,7 +485,10 @@ namespace PelleTro
 
         private bool GetUserListWithTj(string tj,out string rez)
         {
-            string[] redata = staticApp.Conn.RkA("select rtrim(uid)+'`'+rtrim(uname)+'`'+rtrim(linestate) as ttx from userlib where " + tj+" order by lastlogin desc", "ttx");
+            //条件: 字段=值, 值作为参数
+            string[] kv = tj.Split(new char[] { '=' }, 2);
+            System.Data.DataTable dt = staticApp.Conn.Rt("select rtrim(uid)+'`'+rtrim(uname)+'`'+rtrim(linestate) as ttx from userlib where " + SqlName(kv[0]) + "=@p0 order by lastlogin desc", kv.Length > 1 ? kv[1] : "");
+            string[] redata = dt == null ? null : dt.Rows.Cast<System.Data.DataRow>().Select(r => r["ttx"].ToString().Trim()).ToArray();
             if (redata != null && redata.Length > 0)
             {
                 rez = string.Join(",", redata);

@@ -88,6 +88,7 @@ namespace PelleTro
                 MessageBox.Show(ex.ToString(), "连接失败!");
                 Tag = "TestError";
             }
+            connection.Dispose();
         }
 
         #region *****设置与当前存储器*****
@@ -275,7 +276,7 @@ namespace PelleTro
                 }
                 SConn = SConn + "User ID=" + cmbUserID.Text + ";";
                 SConn = SConn + "Password=" + txtPassWord.Text + ";";
-                SConn += "Integrated Security=SSPI;";
+                SConn += "Integrated Security=" + chkWin.Checked.ToString() + ";";
                 // Connecting to master keeps this connection out of the database being attached.
                 SConn += "Database=master";
                 string g = "exec sp_attach_db @dbname=@dbname,@filename1=@filename1,@filename2=@filename2";
@@ -325,7 +326,7 @@ namespace PelleTro
                 }
                 SConn = SConn + "User ID=" + cmbUserID.Text + ";";
                 SConn = SConn + "Password=" + txtPassWord.Text + ";";
-                SConn += "Integrated Security=SSPI;";
+                SConn += "Integrated Security=" + chkWin.Checked.ToString() + ";";
                 SConn += "Database=master";
                 // Detach goes ahead only when staticApp.Conn.ToClose() returns true. Otherwise its
                 // LastErrorString is shown.
@@ -378,7 +379,7 @@ namespace PelleTro
                 }
                 SConn = SConn + "User ID=" + cmbUserID.Text + ";";
                 SConn = SConn + "Password=" + txtPassWord.Text + ";";
-                SConn += "Integrated Security=SSPI;";
+                SConn += "Integrated Security=" + chkWin.Checked.ToString() + ";";
                 SConn += "Database=master";
                 string fn = "";
                 SaveFileDialog s = new SaveFileDialog();
@@ -446,7 +447,7 @@ namespace PelleTro
                 }
                 SConn = SConn + "User ID=" + cmbUserID.Text + ";";
                 SConn = SConn + "Password=" + txtPassWord.Text + ";";
-                SConn += "Integrated Security=SSPI;";
+                SConn += "Integrated Security=" + chkWin.Checked.ToString() + ";";
                 SConn += "Database=master";
                 string fn = "";
                 OpenFileDialog od = new OpenFileDialog();
@@ -460,11 +461,11 @@ namespace PelleTro
                 if (fn == "" || fn.IndexOf(':') <= 0) return;
                 if (MessageBox.Show("是否确定还原数据库备份文件:" + fn + "到数据库:" + cmbDatabase.Text + "?", "慎重操作", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK) return;
                 FileInfo fi = new FileInfo(fn);
-                // The typed name is replaced by the part of the file name before the first '_',
-                // which matches the default name built by the backup handler. For example,
-                // Shop_..._14_30_05.BAK gives Shop, and a name without '_' such as Shop.BAK is
-                // used whole.
-                cmbDatabase.Text = fi.Name.Split('_')[0];
+                // Unless the file name begins with the typed name and '_', as the backup handler's
+                // default name does, the typed name is replaced by the part of the file name before
+                // the first '_'. For example, Shop_..._14_30_05.BAK gives Shop, and a name without
+                // '_' such as Shop.BAK is used whole.
+                if (!fi.Name.StartsWith(cmbDatabase.Text + "_")) cmbDatabase.Text = fi.Name.Split('_')[0];
                 fi = null;
                 if (MessageBox.Show("确定将文件:" + fn + "还原到数据库？", "还原数据库", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK) return;
                 staticApp.Conn.ToClose();
@@ -626,6 +627,8 @@ namespace PelleTro
                 MessageBox.Show(ex.ToString(), "连接失败!");
                 Tag = "TestError";
             }
+            command.Dispose();
+            connection.Dispose();
         }
 
         /// <summary>
@@ -652,7 +655,8 @@ namespace PelleTro
             od.Filter = "配置文件|*.Set";
             od.ShowDialog();
             fn = od.FileName;
-            if (File.Exists(fn)) LoadSetFromFile(fn);
+            if (!File.Exists(fn)) return;
+            LoadSetFromFile(fn);
             MessageBox.Show("文件" + fn + "导入完毕!");
         }
 
@@ -703,7 +707,7 @@ namespace PelleTro
                 }
                 SConn = SConn + "User ID=" + cmbUserID.Text + ";";
                 SConn = SConn + "Password=" + txtPassWord.Text + ";";
-                SConn += "Integrated Security=SSPI;";
+                SConn += "Integrated Security=" + chkWin.Checked.ToString() + ";";
                 SConn += "Database=master";
                 // Brackets, with any ']' doubled, keep the name a single identifier, e.g. a]b
                 // becomes [a]]b].

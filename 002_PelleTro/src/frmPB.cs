@@ -33,7 +33,7 @@ namespace PelleTro
         }
         internal void SetData(long Fl, string Fm, int Fv)
         {
-            if (Fv > 0 && Fv < 100) pb.Value = Fv;
+            if (Fv >= 0 && Fv <= 100) pb.Value = Fv;
             laLong.Text = Fl.ToString();
             laMess.Text = Fm;
         }

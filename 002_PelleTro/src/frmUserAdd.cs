@@ -31,12 +31,13 @@ namespace PelleTro
             OpenFileDialog opfl = new OpenFileDialog();
             opfl.Filter = "所有图片文件|*.jpg;*.jpeg;*.png";
             opfl.ShowDialog();
+            if (picUpic.BackgroundImage != null) picUpic.BackgroundImage.Dispose();
             picUpic.BackgroundImage = null;
             if (opfl.FileName!="")
             {
                 if (System.IO.File.Exists(opfl.FileName))
                 {
-                    picUpic.BackgroundImage = Image.FromFile(opfl.FileName);
+                    picUpic.BackgroundImage = Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(opfl.FileName)));
                 }
             }
         }

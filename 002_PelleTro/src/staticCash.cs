@@ -22,6 +22,7 @@ namespace PelleTro
 			if (cashListen != null)
 			{
 				cashListen.Close();
+				staticCash.ListenList.Remove(cashListen);
 			}
 			CashListen cashListen2 = new CashListen();
 			cashListen2.IP = ip;

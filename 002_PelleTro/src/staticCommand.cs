@@ -97,8 +97,9 @@ namespace PelleTro
 			catch (Exception ex)
 			{
 				staticCommand.lasterrorstring = ex.Message;
-				Thread.CurrentThread.Abort();
+				staticCommand.ListenOK = false;
 				staticCommand.Scmd.Dispose();
+				Thread.CurrentThread.Abort();
 				return;
 			}
 			while (staticCommand.ListenOK)

@@ -103,8 +103,9 @@ namespace PelleTro
 			catch (Exception ex)
 			{
 				staticFileIO.lasterrorstring = ex.Message;
-				Thread.CurrentThread.Abort();
+				staticFileIO.ListenOK = false;
 				staticFileIO.Sfile.Dispose();
+				Thread.CurrentThread.Abort();
 				return;
 			}
 			while (staticFileIO.ListenOK)
@@ -137,7 +138,7 @@ namespace PelleTro
 			}
 			staticFileIO.isstoped = true;
 			staticFileIO.ListenOK = false;
-			staticFileIO.Fis.Abort();
+			if (staticFileIO.Fis != Thread.CurrentThread) staticFileIO.Fis.Abort();
 			staticFileIO.Sfile.Close();
 			staticFileIO.ReMoveAllItem();
 			staticFileIO.ConnFiles.Clear();

@@ -107,7 +107,7 @@ namespace PelleTro
 			{
 			if (isstoped) return;
 			isstoped = true;
-			Pis.Abort();
+			if (Pis != Thread.CurrentThread) Pis.Abort();
 			ListenOK = false;
 			Spis.Close();
 			Spis.Dispose();

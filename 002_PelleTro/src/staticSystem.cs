@@ -40,10 +40,10 @@ namespace PelleTro
         }
 
         //文件名或目录名片段，不得含有路径分隔符等字符
-        private static bool IsFileName(string value)
+        internal static bool IsFileName(string value)
         {
             if (value == null) return true;
-            return value.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && value != "..";
+            return value.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && value.IndexOf('\\') < 0 && value != "..";
         }
 
         #region 对文件类方法的扩充
@@ -84,6 +84,7 @@ namespace PelleTro
             }
             catch
             {
+                oFileStream.Close();
                 str1 = "Error";
             }
             return str1;
@@ -98,17 +99,17 @@ namespace PelleTro
             string fstate = staticApp.Conn.Rk("select rtrim(fstate) as ccc from fileslib where fid='" + SqlStr(fileid) + "'", "ccc");
             if (fstate == "")
             {
-                lasterror = "文件文件记录!无法下载!"; return false;
+                lasterror = "文件文件记录!无法下载!"; rez = lasterror; return false;
             }
             if (fstate != "正常" && fstate != "已归档")
             {
-                lasterror = "文件状态不正常(" + fstate + "),无法下载!"; return false;
+                lasterror = "文件状态不正常(" + fstate + "),无法下载!"; rez = lasterror; return false;
             }
             if (!File.Exists(staticApp.GetFilesDir() + fileid + ".0xFF"))
             {
-                lasterror = "实体文件不存在，无法下载!"; return false;
+                lasterror = "实体文件不存在，无法下载!"; rez = lasterror; return false;
             }
-            rez = lasterror;
+            rez = "";
             return true;
         }
 
@@ -284,6 +285,7 @@ namespace PelleTro
             for (int i = 0; i < fls.Length; i++)
             {
                 DataRow xdr = staticApp.Conn.Rr("select * from fileslib where fid='" + SqlStr(fls[i]) + "'");
+                if (xdr == null) { rezNO += (rezNO == "" ? "" : ",") + fls[i] + "没有文件记录!"; continue; }
                 string fpsum = xdr["fpisum"].ToString().Trim();
                 string SsyNum = xdr["freadsum"].ToString().Trim();
                 string fOwerid = xdr["fowerid"].ToString().Trim();
@@ -393,10 +395,11 @@ namespace PelleTro
             string dir = staticApp.GetFilesDir();
             if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
             string fnp = dir + @"\" + fileid + ".0xFF";
+            FileStream fs = null;
             try
             {
                 int kidx = staticApp.FindKeyEndFromByteArray(dat);
-                FileStream fs = new FileStream(fnp, FileMode.Create);
+                fs = new FileStream(fnp, FileMode.Create);
                 byte[] fbuf = new byte[4096];
                 int fileReceiveNum = 0;
                 long filesendr = 0;
@@ -414,7 +417,7 @@ namespace PelleTro
                 catch { }
                 fs.Close(); fs.Dispose();
             }
-            catch { }
+            catch { if (fs != null) fs.Close(); }
         }
 
         //发送文件给客户端
@@ -423,9 +426,10 @@ namespace PelleTro
             string fp = staticApp.GetFilesDir() + fileid + ".0xFF";
             if (IsFileName(fileid) && File.Exists(fp))
             {
+                FileStream fs = null;
                 try
                 {
-                    FileStream fs = new FileStream(fp, FileMode.Open);
+                    fs = new FileStream(fp, FileMode.Open);
                     long len = fs.Length;
                     string mesender = "GetAFile|" + fileid + "|" + len.ToString() + "|LLQQ|";
                     byte[] fbuf = new byte[4096];
@@ -442,7 +446,7 @@ namespace PelleTro
                     }
                     fs.Close(); fs.Dispose();
                 }
-                catch { }
+                catch { if (fs != null) fs.Close(); }
             }
             else
             {
@@ -502,10 +506,11 @@ namespace PelleTro
             string dir = staticApp.GetUserUsbKeyFileDir();
             if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
             string filepath = dir + @"\" + @"Pis." + uid + "." + pid + ".0x99";
+            FileStream fs = null;
             try
             {
                 int kidx = staticApp.FindKeyEndFromByteArray(dat);
-                FileStream fs = new FileStream(filepath, FileMode.Create);
+                fs = new FileStream(filepath, FileMode.Create);
                 if (kidx != 0 && kidx < datsize) fs.Write(dat, kidx, datsize - kidx);//不足4096,两个秘钥一起实现
                 byte[] fbuf = new byte[4096];
                 int fileReceiveNum = 0;
@@ -523,7 +528,7 @@ namespace PelleTro
                 catch { }
                 fs.Close(); fs.Dispose();
             }
-            catch { }
+            catch { if (fs != null) fs.Close(); }
         }
 
         /// <summary>
@@ -564,7 +569,9 @@ namespace PelleTro
                     }
                 }
                 catch { }
+                long got = fs.Length;
                 fs.Close(); fs.Dispose();
+                if (got < len) { File.Delete(fp); lasterror = "文件接收不完整!"; return fl; }
                 string messender = dd[2] + "|" + dd[3] + "|" + dd[4] + "|";//会议ID,文件ID,文件名 
                 staticFile.SaveFile(fpp, Encoding.Default.GetBytes(messender), true);
                 fl = true;
@@ -656,6 +663,7 @@ namespace PelleTro
             string[] datas = dddata[3].Split('`');
             DataTable xdt = staticApp.Conn.Rt("select * from filepislib where fid='" + SqlStr(datas[1]) + "' order by pinum");
             DataRow fdr = staticApp.Conn.Rr("select * from fileslib where fid='" + SqlStr(datas[1]) + "'");
+            if (xdt == null) { lasterror = staticApp.Conn.LastErrorString; return false; }
             int SsyJL = 0;
             if (xdt != null && xdt.Rows.Count > 0) SsyJL = xdt.Rows.Count;
             if (!(int.Parse(datas[8]) == SsyJL)) datas[8] = SsyJL.ToString();
@@ -789,13 +797,16 @@ namespace PelleTro
                     }
                     catch (Exception xxa) { rezstr = rezstr + "\r\n" + xxa.Message; }
                 }
-            dir.Delete();
+            try { dir.Delete(); }
+            catch (Exception xxa) { rezstr = rezstr + "\r\n" + xxa.Message; }
             if (rezstr == "") rezstr = "顺利清场！"; else rezstr = "部分无法清理:\r\n" + rezstr;
             return rezstr;
         }
 
         internal static bool ReNameClientDir(string did, string newname, string uid)
         {
+            DataTable odt = staticApp.Conn.Rt("select did from dirslib where did=@p0 and uid=@p1", did, uid);
+            if (odt == null || odt.Rows.Count == 0) return false;
             string sql = "update dirslib set dname='" + SqlStr(newname) + "' where did='" + SqlStr(did) + "'";
             string sql2 = "update dirslib set bootname='" + SqlStr(newname) + "' where bootid='" + SqlStr(did) + "'";
             return (staticApp.Conn.Run(sql) & staticApp.Conn.Run(sql2));
@@ -828,7 +839,9 @@ namespace PelleTro
                     }
                 }
                 catch { }
+                long got = fs.Length;
                 fs.Close(); fs.Dispose();
+                if (got < len) { File.Delete(fp); lasterror = "文件接收不完整!"; return fl; }
                 fl = true;
             }
             catch (Exception xx2)
@@ -853,6 +866,7 @@ namespace PelleTro
                 {
                     //客户端保存多次,就更新多次.
                     staticApp.Conn.Run("delete from emailLib where eid='" + SqlStr(eid) + "'");
+                    staticApp.Conn.Run("delete from EmailTEMPLib where eid=@p0", eid);
                     if (IsFileName(eid)) File.Delete(staticApp.GetEmailFileDir() + eid + ".MAL");
                 }
                 if (staticApp.Conn.Run("insert into EmailTEMPLib(elid,eid,uid) values ('El" + Guid.NewGuid().ToString() + "','" + SqlStr(eid) + "','" + SqlStr(info[2].Trim()) + "')"))
@@ -917,6 +931,7 @@ namespace PelleTro
                             flag &= staticApp.Conn.Run("insert into EmailNOREADLib(elid,eid,uid,eDate) values ('El" + Guid.NewGuid().ToString() + "','" + SqlStr(eid) + "','" + SqlStr(users[i].Trim()) + "','" + DateTime.Now.ToString() + "')");
                             Thread.Sleep(100);
                         }
+                        flag &= staticApp.Conn.Run("update EmailLib set estate='SEND',getnum=@p0 where eid=@p1", users.Length, eid);
                         if (staticApp.Conn.Run("insert into EmailSENDLib(elid,eid,uid,edate) values ('El" + Guid.NewGuid().ToString() + "','" + SqlStr(eid) + "','" + SqlStr(dtr["esender"].ToString().Trim()) + "','" + DateTime.Now.ToString() + "')"))
                         {
                             staticApp.Conn.Run("delete from EmailTEMPLib where eid='" + SqlStr(eid) + "'");
@@ -993,6 +1008,9 @@ namespace PelleTro
             bool fl = false;
             string fp = staticApp.GetEmailFileDir() + eid + ".MAL";
             if (!IsFileName(eid) || !File.Exists(fp)) { lasterror = "邮件文件不存在!"; return fl; }
+            DataTable edt = staticApp.Conn.Rt("select esender,egeter from EmailLib where eid=@p0", eid);
+            if (edt == null || edt.Rows.Count == 0 || (edt.Rows[0]["esender"].ToString().Trim() != uid
+                && Array.IndexOf(edt.Rows[0]["egeter"].ToString().Replace(" ", "").Split(','), uid) < 0)) { lasterror = "不是自己的邮件!"; return fl; }
             FileStream fsend = null;
             try
             {
@@ -1043,7 +1061,9 @@ namespace PelleTro
                 {
                     //发送者删除的不减其他人人数,接收者删除,就减(只减一次),全部删除也只减一次
                     x = int.Parse("0" + staticApp.Conn.Rk("select * from emaillib where eid='" + SqlStr(ids[i]) + "'", "getnum"));
-                    if (staticApp.Conn.Run("delete from EmailDELLib where eid='" + SqlStr(ids[i]) + "' and uid='" + SqlStr(uid) + "'"))
+                    DataTable sdt = staticApp.Conn.Rt("select esender from emaillib where eid=@p0", ids[i]);
+                    bool bySender = sdt != null && sdt.Rows.Count > 0 && sdt.Rows[0]["esender"].ToString().Trim() == uid;
+                    if (staticApp.Conn.Run("delete from EmailDELLib where eid='" + SqlStr(ids[i]) + "' and uid='" + SqlStr(uid) + "'") && !bySender)
                     {
                         if (x > 1) staticApp.Conn.Run("update emaillib set GetNum=getnum-1 where eid='" + SqlStr(ids[i]) + "'");
                         else

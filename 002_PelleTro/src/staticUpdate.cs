@@ -144,6 +144,9 @@ namespace PelleTro
                         {
                             if (!staticSet.AutoRunUpdate)
                                 MessageBox.Show(LastErrorString, "下载出错");
+                            //缺一个文件就不更新, 以免新旧文件混在一起
+                            runfile = "";
+                            break;
                         }
 
 
@@ -199,13 +202,15 @@ namespace PelleTro
             string uri=filep;
             bool ret = false;
             staticApp.Runing = false;
+            FtpWebResponse res = null;
+            FileStream fs = null;
             try
             {
                 FtpWebRequest req = (FtpWebRequest)System.Net.WebRequest.Create(new Uri(uri));
                 req.Credentials = new NetworkCredential(user, pass);
                 req.Method = WebRequestMethods.Ftp.DownloadFile;
                 req.UseBinary = true;
-                FtpWebResponse res = (FtpWebResponse)req.GetResponse();
+                res = (FtpWebResponse)req.GetResponse();
                
                 //下载文件
                 using (Stream stream = res.GetResponseStream())
@@ -217,7 +222,7 @@ namespace PelleTro
                     byte[] buffer = new byte[len];
                     bytesRead = stream.Read(buffer, 0, len);
 
-                    FileStream fs = new FileStream(ftpp, FileMode.Create);
+                    fs = new FileStream(ftpp, FileMode.Create);
                     while (bytesRead > 0)
                     {
                         fs.Write(buffer, 0, bytesRead);
@@ -239,6 +244,8 @@ namespace PelleTro
             catch (Exception e)
             {
                 LastErrorString = e.Message ;
+                if (fs != null) fs.Close();
+                if (res != null) res.Close();
             if (frm != null) frm.SetMessage(e.Message);
             }
             staticApp.Runing = false;
