@@ -24,7 +24,7 @@ seccomp_sandbox=NO
 CONF
 mkdir -p /var/run/vsftpd/empty
 pgrep -x vsftpd >/dev/null || (vsftpd /etc/vsftpd.conf &)
-bin=../002_PelleTro/src/bin/Debug/net48
+bin=../PelleTro/bin/Debug/net48
 mkdir -p "$bin"
 python3 -c "import sys;k=b'PelleTro@ZALLETRA';d=sys.argv[1].encode();print(''.join('%02X'%(b^k[i%len(k)]) for i,b in enumerate(d)),end='')" \
 	"ftp://127.0.0.1/|ftpupd|$PASS|" >"$bin/Brig.BrG"

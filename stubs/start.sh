@@ -13,6 +13,6 @@ su postgres -c "psql -tAc \"select 1 from pg_roles where rolname='sa'\"" | grep 
 ./ftp.sh
 if ! pgrep -f TdsServer.dll >/dev/null; then
 	dotnet build TdsServer -v q -nologo
-	nohup dotnet TdsServer/bin/Debug/net10.0/TdsServer.dll --pg "Host=127.0.0.1;Username=sa;Password=$PASS" --data "$PWD/TdsServer/data" --create PelleTro=../002_PelleTro/src/Data/PelleTro.sql >TdsServer/tds.log 2>&1 &
+	nohup dotnet TdsServer/bin/Debug/net10.0/TdsServer.dll --pg "Host=127.0.0.1;Username=sa;Password=$PASS" --data "$PWD/TdsServer/data" --create PelleTro=../PelleTro/Data/PelleTro.sql >TdsServer/tds.log 2>&1 &
 fi
 until (echo >/dev/tcp/127.0.0.1/1433) 2>/dev/null; do sleep 1; done

@@ -232,7 +232,7 @@ public class ServerTests
         using (new Boxes(DialogResult.Yes)) Server.staticUpdate.Start();
         Assert.False(File.Exists(Env.Root + "server/update.ini"));
         File.WriteAllText(ftp + "ZALLETRASupdate.dat", "1.0.0.1|new.txt,,PelleTro.txt|修正");
-        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../002_PelleTro/src/bin/Debug/net48/Update.exe"), Env.Root + "server/Update.exe", true);
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../PelleTro/bin/Debug/net48/Update.exe"), Env.Root + "server/Update.exe", true);
         using (new Boxes(DialogResult.Yes)) Assert.True(Server.staticUpdate.Start());
         Assert.Equal("version 1.0.0.1", File.ReadAllText(Env.Root + "server/Update/1.0.0.1/new.txt"));
         Assert.Equal(Env.Root + "server/" + "PelleTro.exe|" + Env.Root + "server/Update\\1.0.0.1\\new.txt," + Env.Root + "server/PelleTro.txt",
