@@ -7,7 +7,7 @@ using Xunit;
 using Server = PelleTro;
 using Client = ZALLETRA_Client;
 
-//Issue 6: the client's own code paths against the running server
+//the client's own code paths against the running server
 public class ClientTests
 {
     public ClientTests() { Env.Start(); }

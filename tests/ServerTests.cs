@@ -5,7 +5,7 @@ using Xunit;
 using Server = PelleTro;
 using Client = ZALLETRA_Client;
 
-//Issue 4: the server's commands on the command and approval ports, its windows and the update check
+//the server's commands on the command and approval ports, its windows and the update check
 public class ServerTests
 {
     public ServerTests() { Env.Start(); }

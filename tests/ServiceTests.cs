@@ -5,7 +5,7 @@ using Xunit;
 using Server = PelleTro;
 using Client = ZALLETRA_Client;
 
-//Issue 5: the file port (FileData) and the message port (CashListen, CashUser)
+//the file port (FileData) and the message port (CashListen, CashUser)
 public class ServiceTests
 {
     public ServiceTests() { Env.Start(); }

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Xunit;
 using Server = PelleTro;
 
-//Issue 3: DataConn and the database settings window through the TDS stand-in over PostgreSQL
+//DataConn and the database settings window through the TDS stand-in over PostgreSQL
 public class StandInTests
 {
     public StandInTests() { Env.Start(); }

@@ -11,7 +11,7 @@ using Xunit;
 using Server = PelleTro;
 using Client = ZALLETRA_Client;
 
-//Issue 7: the client's windows
+//the client's windows
 public class WindowTests
 {
     public WindowTests() { Env.Start(); }
@@ -121,7 +121,7 @@ public class WindowTests
         }
     }
 
-    //Issue 12: the selected file's approval records are listed, each one's image opens, a wrong MD5 shows the error
+    //the selected file's approval records are listed, each one's image opens, a wrong MD5 shows the error
     [Fact]
     public void ApprovalRecordsOfTheSelectedFileShowTheirImages()
     {
@@ -162,7 +162,7 @@ public class WindowTests
         }
     }
 
-    //Issue 12: mail and meetings go to every user of each checked group, also where two groups share a user
+    //mail and meetings go to every user of each checked group, also where two groups share a user
     [Fact]
     public void CheckedGroupsReceiveMailAndMeetingInvitations()
     {
@@ -212,7 +212,7 @@ public class WindowTests
         return new[] { host, member };
     }
 
-    //Issue 12: a member's notice goes to the host, who shows it and hands it to the others; the host's reaches the members
+    //a member's notice goes to the host, who shows it and hands it to the others; the host's reaches the members
     [Fact]
     public void MeetingNoticeGoesThroughTheHostToEveryMember()
     {
@@ -235,7 +235,7 @@ public class WindowTests
         m[0].Close();
     }
 
-    //Issue 12: the host's Error lines reach the member as system messages
+    //the host's Error lines reach the member as system messages
     [Fact]
     public void MemberSeesTheHostsErrors()
     {
@@ -249,7 +249,7 @@ public class WindowTests
         m[0].Close();
     }
 
-    //Issue 11, 15: logged in again elsewhere, the first client (the program itself, in a folder of its own) shows the box
+    //logged in again elsewhere, the first client (the program itself, in a folder of its own) shows the box
     //and ends without logging the user out: the new login keeps its message link and u1 stays ON.
     //A message link that the server closes ends the new login's message thread.
     [Fact]
