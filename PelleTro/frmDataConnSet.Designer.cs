@@ -33,12 +33,12 @@ namespace PelleTro
             this.cmbServer = new System.Windows.Forms.ComboBox();
             this.label1 = new System.Windows.Forms.Label();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
-            this.button2 = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
+            this.cmdDropDatabase = new System.Windows.Forms.Button();
+            this.cmdDetachDatabase = new System.Windows.Forms.Button();
             this.label9 = new System.Windows.Forms.Label();
-            this.cmbReBackDatabase = new System.Windows.Forms.Button();
+            this.cmdReBackDatabase = new System.Windows.Forms.Button();
             this.cmdBackDatabase = new System.Windows.Forms.Button();
-            this.txtTestWR = new System.Windows.Forms.Button();
+            this.cmdTestWR = new System.Windows.Forms.Button();
             this.cmdLocaLog = new System.Windows.Forms.Button();
             this.txtLog = new System.Windows.Forms.TextBox();
             this.label7 = new System.Windows.Forms.Label();
@@ -51,7 +51,7 @@ namespace PelleTro
             this.cmdSaveAndExit = new System.Windows.Forms.Button();
             this.cmdLoadSet = new System.Windows.Forms.Button();
             this.cmdSaveSet = new System.Windows.Forms.Button();
-            this.button3 = new System.Windows.Forms.Button();
+            this.cmdClearSet = new System.Windows.Forms.Button();
             this.groupBox1.SuspendLayout();
             this.groupBox2.SuspendLayout();
             this.SuspendLayout();
@@ -191,7 +191,7 @@ namespace PelleTro
             this.cmdGetHostName.TabIndex = 2;
             this.cmdGetHostName.Text = "默认实例";
             this.cmdGetHostName.UseVisualStyleBackColor = true;
-            this.cmdGetHostName.Click += new System.EventHandler(this.button1_Click);
+            this.cmdGetHostName.Click += new System.EventHandler(this.cmdGetHostName_Click);
             // 
             // cmbServer
             // 
@@ -213,12 +213,12 @@ namespace PelleTro
             // groupBox2
             // 
             this.groupBox2.BackColor = System.Drawing.Color.Transparent;
-            this.groupBox2.Controls.Add(this.button2);
-            this.groupBox2.Controls.Add(this.button1);
+            this.groupBox2.Controls.Add(this.cmdDropDatabase);
+            this.groupBox2.Controls.Add(this.cmdDetachDatabase);
             this.groupBox2.Controls.Add(this.label9);
-            this.groupBox2.Controls.Add(this.cmbReBackDatabase);
+            this.groupBox2.Controls.Add(this.cmdReBackDatabase);
             this.groupBox2.Controls.Add(this.cmdBackDatabase);
-            this.groupBox2.Controls.Add(this.txtTestWR);
+            this.groupBox2.Controls.Add(this.cmdTestWR);
             this.groupBox2.Controls.Add(this.cmdLocaLog);
             this.groupBox2.Controls.Add(this.txtLog);
             this.groupBox2.Controls.Add(this.label7);
@@ -235,25 +235,25 @@ namespace PelleTro
             this.groupBox2.TabStop = false;
             this.groupBox2.Text = "数据库 配置";
             // 
-            // button2
+            // cmdDropDatabase
             // 
-            this.button2.Location = new System.Drawing.Point(197, 182);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(81, 27);
-            this.button2.TabIndex = 28;
-            this.button2.Text = "删除数据库";
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.cmdDropDatabase.Location = new System.Drawing.Point(197, 182);
+            this.cmdDropDatabase.Name = "cmdDropDatabase";
+            this.cmdDropDatabase.Size = new System.Drawing.Size(81, 27);
+            this.cmdDropDatabase.TabIndex = 28;
+            this.cmdDropDatabase.Text = "删除数据库";
+            this.cmdDropDatabase.UseVisualStyleBackColor = true;
+            this.cmdDropDatabase.Click += new System.EventHandler(this.cmdDropDatabase_Click);
             // 
-            // button1
+            // cmdDetachDatabase
             // 
-            this.button1.Location = new System.Drawing.Point(272, 49);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(81, 27);
-            this.button1.TabIndex = 27;
-            this.button1.Text = "分离数据库";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click_1);
+            this.cmdDetachDatabase.Location = new System.Drawing.Point(272, 49);
+            this.cmdDetachDatabase.Name = "cmdDetachDatabase";
+            this.cmdDetachDatabase.Size = new System.Drawing.Size(81, 27);
+            this.cmdDetachDatabase.TabIndex = 27;
+            this.cmdDetachDatabase.Text = "分离数据库";
+            this.cmdDetachDatabase.UseVisualStyleBackColor = true;
+            this.cmdDetachDatabase.Click += new System.EventHandler(this.cmdDetachDatabase_Click);
             // 
             // label9
             // 
@@ -265,15 +265,15 @@ namespace PelleTro
             this.label9.Text = "首次设置或重装SQL，需浏览数据和日志文件，输入数据库名称，点击[附加数据库]按钮。";
             this.label9.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
-            // cmbReBackDatabase
+            // cmdReBackDatabase
             // 
-            this.cmbReBackDatabase.Location = new System.Drawing.Point(110, 182);
-            this.cmbReBackDatabase.Name = "cmbReBackDatabase";
-            this.cmbReBackDatabase.Size = new System.Drawing.Size(81, 27);
-            this.cmbReBackDatabase.TabIndex = 25;
-            this.cmbReBackDatabase.Text = "还原数据库";
-            this.cmbReBackDatabase.UseVisualStyleBackColor = true;
-            this.cmbReBackDatabase.Click += new System.EventHandler(this.cmbReBackDatabase_Click);
+            this.cmdReBackDatabase.Location = new System.Drawing.Point(110, 182);
+            this.cmdReBackDatabase.Name = "cmdReBackDatabase";
+            this.cmdReBackDatabase.Size = new System.Drawing.Size(81, 27);
+            this.cmdReBackDatabase.TabIndex = 25;
+            this.cmdReBackDatabase.Text = "还原数据库";
+            this.cmdReBackDatabase.UseVisualStyleBackColor = true;
+            this.cmdReBackDatabase.Click += new System.EventHandler(this.cmdReBackDatabase_Click);
             // 
             // cmdBackDatabase
             // 
@@ -285,15 +285,15 @@ namespace PelleTro
             this.cmdBackDatabase.UseVisualStyleBackColor = true;
             this.cmdBackDatabase.Click += new System.EventHandler(this.cmdBackDatabase_Click);
             // 
-            // txtTestWR
+            // cmdTestWR
             // 
-            this.txtTestWR.Location = new System.Drawing.Point(284, 182);
-            this.txtTestWR.Name = "txtTestWR";
-            this.txtTestWR.Size = new System.Drawing.Size(69, 27);
-            this.txtTestWR.TabIndex = 23;
-            this.txtTestWR.Text = "测试读写";
-            this.txtTestWR.UseVisualStyleBackColor = true;
-            this.txtTestWR.Click += new System.EventHandler(this.txtTestWR_Click);
+            this.cmdTestWR.Location = new System.Drawing.Point(284, 182);
+            this.cmdTestWR.Name = "cmdTestWR";
+            this.cmdTestWR.Size = new System.Drawing.Size(69, 27);
+            this.cmdTestWR.TabIndex = 23;
+            this.cmdTestWR.Text = "测试读写";
+            this.cmdTestWR.UseVisualStyleBackColor = true;
+            this.cmdTestWR.Click += new System.EventHandler(this.cmdTestWR_Click);
             // 
             // cmdLocaLog
             // 
@@ -409,16 +409,16 @@ namespace PelleTro
             this.cmdSaveSet.UseVisualStyleBackColor = true;
             this.cmdSaveSet.Click += new System.EventHandler(this.cmdSaveSet_Click);
             // 
-            // button3
+            // cmdClearSet
             // 
-            this.button3.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
-            this.button3.Location = new System.Drawing.Point(197, 407);
-            this.button3.Name = "button3";
-            this.button3.Size = new System.Drawing.Size(78, 35);
-            this.button3.TabIndex = 5;
-            this.button3.Text = "清除设置";
-            this.button3.UseVisualStyleBackColor = true;
-            this.button3.Click += new System.EventHandler(this.button3_Click);
+            this.cmdClearSet.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
+            this.cmdClearSet.Location = new System.Drawing.Point(197, 407);
+            this.cmdClearSet.Name = "cmdClearSet";
+            this.cmdClearSet.Size = new System.Drawing.Size(78, 35);
+            this.cmdClearSet.TabIndex = 5;
+            this.cmdClearSet.Text = "清除设置";
+            this.cmdClearSet.UseVisualStyleBackColor = true;
+            this.cmdClearSet.Click += new System.EventHandler(this.cmdClearSet_Click);
             // 
             // frmDataConnSet
             // 
@@ -426,7 +426,7 @@ namespace PelleTro
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.ClientSize = new System.Drawing.Size(394, 451);
-            this.Controls.Add(this.button3);
+            this.Controls.Add(this.cmdClearSet);
             this.Controls.Add(this.cmdSaveSet);
             this.Controls.Add(this.cmdLoadSet);
             this.Controls.Add(this.cmdSaveAndExit);
@@ -476,17 +476,17 @@ namespace PelleTro
         private System.Windows.Forms.Button cmdAppDatabase;
         private System.Windows.Forms.ComboBox cmbDatabase;
         private System.Windows.Forms.Label label5;
-        private System.Windows.Forms.Button txtTestWR;
+        private System.Windows.Forms.Button cmdTestWR;
         private System.Windows.Forms.Button cmdSaveAndExit;
         private System.Windows.Forms.Button cmdLoadSet;
         private System.Windows.Forms.Button cmdSaveSet;
-        private System.Windows.Forms.Button cmbReBackDatabase;
+        private System.Windows.Forms.Button cmdReBackDatabase;
         private System.Windows.Forms.Button cmdBackDatabase;
         private System.Windows.Forms.Label label8;
         private System.Windows.Forms.Label label9;
-        private System.Windows.Forms.Button button1;
-        private System.Windows.Forms.Button button2;
+        private System.Windows.Forms.Button cmdDetachDatabase;
+        private System.Windows.Forms.Button cmdDropDatabase;
         private System.Windows.Forms.CheckBox chkWin;
-        private System.Windows.Forms.Button button3;
+        private System.Windows.Forms.Button cmdClearSet;
     }
 }

@@ -25,7 +25,7 @@ namespace PelleTro
         /// <summary>
         /// 获取本机SQL名称按钮
         /// </summary>
-        private void button1_Click(object sender, EventArgs e)
+        private void cmdGetHostName_Click(object sender, EventArgs e)
         {
             Cursor = Cursors.WaitCursor;
 
@@ -103,9 +103,8 @@ namespace PelleTro
             SaveSetInFile(frm, strFileName);
         }
 
-        private void SaveSetInFile(frmDataConnSet frm, string fn)
+        private void SaveSetInFile(frmDataConnSet frm, string strFileName)
         {
-            string strFileName = fn;
             string[] s = new string[10];
             s[0] = frm.cmbServer.Text;
             s[1] = frm.chkPort.Checked.ToString();
@@ -171,9 +170,8 @@ namespace PelleTro
             LoadSetInForm(frm, strFileName);
         }
 
-        private void LoadSetInForm(frmDataConnSet frm, string fn)
+        private void LoadSetInForm(frmDataConnSet frm, string strFileName)
         {
-            string strFileName = fn;
             // Without a file, the form keeps its designer defaults.
             if (!File.Exists(strFileName))return;
 
@@ -306,7 +304,7 @@ namespace PelleTro
         /// <summary>
         /// 分离SQLServer的一个数据库
         /// </summary>
-        private void button1_Click_1(object sender, EventArgs e)
+        private void cmdDetachDatabase_Click(object sender, EventArgs e)
         {
             if (cmbDatabase.Text == "") { return; }
             if (Tag == null || (Tag.ToString() != "TestOK" && Tag.ToString() != "AllTestOK"))
@@ -427,7 +425,7 @@ namespace PelleTro
         /// <summary>
         /// 还原数据库按钮
         /// </summary>
-        private void cmbReBackDatabase_Click(object sender, EventArgs e)
+        private void cmdReBackDatabase_Click(object sender, EventArgs e)
         {
             if (cmbDatabase.Text == "") { return; }
             if (Tag == null || (Tag.ToString() != "TestOK" && Tag.ToString() != "AllTestOK"))
@@ -588,7 +586,7 @@ namespace PelleTro
         /// <summary>
         /// 测试读写
         /// </summary>
-        private void txtTestWR_Click(object sender, EventArgs e)
+        private void cmdTestWR_Click(object sender, EventArgs e)
         {
             SqlConnection connection = new SqlConnection();
             string SConn = MakeConnectionString(this, true);
@@ -687,7 +685,7 @@ namespace PelleTro
             }
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void cmdDropDatabase_Click(object sender, EventArgs e)
         {
             if (cmbDatabase.Text == "") { return; }
             if (Tag == null || (Tag.ToString() != "TestOK" && Tag.ToString() != "AllTestOK"))
@@ -738,7 +736,7 @@ namespace PelleTro
                 c.Dispose();
             }
         }
-        private void button3_Click(object sender, EventArgs e)
+        private void cmdClearSet_Click(object sender, EventArgs e)
         {
             // The window closes only when staticFile.KillDataSetFile() returns true.
             if (staticFile.KillDataSetFile())Close();

@@ -19,7 +19,7 @@ namespace PelleTro
             this.chkAllUserIn = new System.Windows.Forms.CheckBox();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.picUpic = new System.Windows.Forms.PictureBox();
-            this.button2 = new System.Windows.Forms.Button();
+            this.cmdNewKey = new System.Windows.Forms.Button();
             this.txtUsbKey = new System.Windows.Forms.TextBox();
             this.label5 = new System.Windows.Forms.Label();
             this.txtUpass = new System.Windows.Forms.TextBox();
@@ -35,9 +35,9 @@ namespace PelleTro
             this.cmdCut = new System.Windows.Forms.Button();
             this.cmdOK = new System.Windows.Forms.Button();
             this.cmdCancel = new System.Windows.Forms.Button();
-            this.button3 = new System.Windows.Forms.Button();
+            this.cmdQianMin = new System.Windows.Forms.Button();
             this.cmdDelete = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
+            this.cmdUpdate = new System.Windows.Forms.Button();
             this.groupBox1.SuspendLayout();
             this.groupBox2.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.picUpic)).BeginInit();
@@ -47,7 +47,7 @@ namespace PelleTro
             // 
             this.groupBox1.Controls.Add(this.chkAllUserIn);
             this.groupBox1.Controls.Add(this.groupBox2);
-            this.groupBox1.Controls.Add(this.button2);
+            this.groupBox1.Controls.Add(this.cmdNewKey);
             this.groupBox1.Controls.Add(this.txtUsbKey);
             this.groupBox1.Controls.Add(this.label5);
             this.groupBox1.Controls.Add(this.txtUpass);
@@ -96,15 +96,15 @@ namespace PelleTro
             this.picUpic.TabIndex = 0;
             this.picUpic.TabStop = false;
             // 
-            // button2
+            // cmdNewKey
             // 
-            this.button2.Location = new System.Drawing.Point(224, 133);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(94, 27);
-            this.button2.TabIndex = 11;
-            this.button2.Text = "读取默认编号";
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.cmdNewKey.Location = new System.Drawing.Point(224, 133);
+            this.cmdNewKey.Name = "cmdNewKey";
+            this.cmdNewKey.Size = new System.Drawing.Size(94, 27);
+            this.cmdNewKey.TabIndex = 11;
+            this.cmdNewKey.Text = "读取默认编号";
+            this.cmdNewKey.UseVisualStyleBackColor = true;
+            this.cmdNewKey.Click += new System.EventHandler(this.cmdNewKey_Click);
             // 
             // txtUsbKey
             // 
@@ -185,7 +185,7 @@ namespace PelleTro
             this.cmdTest.TabIndex = 2;
             this.cmdTest.Text = "检测是否可用";
             this.cmdTest.UseVisualStyleBackColor = true;
-            this.cmdTest.Click += new System.EventHandler(this.button1_Click);
+            this.cmdTest.Click += new System.EventHandler(this.cmdTest_Click);
             // 
             // txtUid
             // 
@@ -243,15 +243,15 @@ namespace PelleTro
             this.cmdCancel.UseVisualStyleBackColor = true;
             this.cmdCancel.Click += new System.EventHandler(this.cmdCancel_Click);
             // 
-            // button3
+            // cmdQianMin
             // 
-            this.button3.Location = new System.Drawing.Point(35, 313);
-            this.button3.Name = "button3";
-            this.button3.Size = new System.Drawing.Size(53, 32);
-            this.button3.TabIndex = 5;
-            this.button3.Text = "启动签名程序";
-            this.button3.UseVisualStyleBackColor = true;
-            this.button3.Click += new System.EventHandler(this.button3_Click);
+            this.cmdQianMin.Location = new System.Drawing.Point(35, 313);
+            this.cmdQianMin.Name = "cmdQianMin";
+            this.cmdQianMin.Size = new System.Drawing.Size(53, 32);
+            this.cmdQianMin.TabIndex = 5;
+            this.cmdQianMin.Text = "启动签名程序";
+            this.cmdQianMin.UseVisualStyleBackColor = true;
+            this.cmdQianMin.Click += new System.EventHandler(this.cmdQianMin_Click);
             // 
             // cmdDelete
             // 
@@ -261,26 +261,26 @@ namespace PelleTro
             this.cmdDelete.TabIndex = 6;
             this.cmdDelete.Text = "删 除";
             this.cmdDelete.UseVisualStyleBackColor = true;
-            this.cmdDelete.Click += new System.EventHandler(this.button1_Click_1);
+            this.cmdDelete.Click += new System.EventHandler(this.cmdDelete_Click);
             // 
-            // button1
+            // cmdUpdate
             // 
-            this.button1.Location = new System.Drawing.Point(204, 313);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(53, 32);
-            this.button1.TabIndex = 7;
-            this.button1.Text = "改保存";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click_2);
+            this.cmdUpdate.Location = new System.Drawing.Point(204, 313);
+            this.cmdUpdate.Name = "cmdUpdate";
+            this.cmdUpdate.Size = new System.Drawing.Size(53, 32);
+            this.cmdUpdate.TabIndex = 7;
+            this.cmdUpdate.Text = "改保存";
+            this.cmdUpdate.UseVisualStyleBackColor = true;
+            this.cmdUpdate.Click += new System.EventHandler(this.cmdUpdate_Click);
             // 
             // frmUserAdd
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(363, 397);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.cmdUpdate);
             this.Controls.Add(this.cmdDelete);
-            this.Controls.Add(this.button3);
+            this.Controls.Add(this.cmdQianMin);
             this.Controls.Add(this.cmdCancel);
             this.Controls.Add(this.cmdOK);
             this.Controls.Add(this.cmdCut);
@@ -308,7 +308,7 @@ namespace PelleTro
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.TextBox txtUpass;
         private System.Windows.Forms.Label label4;
-        private System.Windows.Forms.Button button2;
+        private System.Windows.Forms.Button cmdNewKey;
         private System.Windows.Forms.TextBox txtUsbKey;
         private System.Windows.Forms.Label label5;
         private System.Windows.Forms.GroupBox groupBox2;
@@ -318,8 +318,8 @@ namespace PelleTro
         private System.Windows.Forms.CheckBox chkAllUserIn;
         private System.Windows.Forms.Button cmdOK;
         private System.Windows.Forms.Button cmdCancel;
-        private System.Windows.Forms.Button button3;
+        private System.Windows.Forms.Button cmdQianMin;
         private System.Windows.Forms.Button cmdDelete;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button cmdUpdate;
     }
 }

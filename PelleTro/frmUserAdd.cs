@@ -88,29 +88,29 @@ namespace PelleTro
             txtUpass.Text = "";
             picUpic.BackgroundImage = null;
             txtUsbKey.Text = "";
-            button2_Click(sender, e);
+            cmdNewKey_Click(sender, e);
             MessageBox.Show("用户添加成功！");
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void cmdNewKey_Click(object sender, EventArgs e)
         {
             txtUsbKey.Text = "U" + Guid.NewGuid().ToString();
         }
 
-        private void button3_Click(object sender, EventArgs e)
+        private void cmdQianMin_Click(object sender, EventArgs e)
         {
             string prg = staticApp.GetQianMinProgram();
             staticApp.RunExe(prg);
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void cmdTest_Click(object sender, EventArgs e)
         {
             bool isOld = staticApp.Conn.Rk("select * from userlib where uid='" + SqlText(txtUid.Text) + "' or uusbkey='" + SqlText(txtUsbKey.Text) + "'", "uname").Trim() == "";
             cmdTest.Tag = isOld.ToString();
             MessageBox.Show((!isOld ? "不" : "") + "可用");
         }
 
-        private void button1_Click_1(object sender, EventArgs e)
+        private void cmdDelete_Click(object sender, EventArgs e)
         {
             if (txtUid.Text == "" || txtUpass.Text == "") return;
             string sql = "delete from userlib where uid='" + SqlText(txtUid.Text) + "' and upass='" + SqlText(txtUpass.Text) + "'";
@@ -122,7 +122,7 @@ namespace PelleTro
             else MessageBox.Show(staticApp.Conn.LastErrorString, "出错");
         }
 
-        private void button1_Click_2(object sender, EventArgs e)
+        private void cmdUpdate_Click(object sender, EventArgs e)
         {
             if (!staticSetup.SetupOK && (staticApp.GetUserNum() >= 5 || staticCash.CashUserList.Count >= 5))
             {
@@ -164,7 +164,7 @@ namespace PelleTro
             txtUpass.Text = "";
             picUpic.BackgroundImage = null;
             txtUsbKey.Text = "";
-            button2_Click(sender, e);
+            cmdNewKey_Click(sender, e);
             MessageBox.Show("用户添加成功！");
         }
     }

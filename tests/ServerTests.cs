@@ -194,7 +194,7 @@ public class ServerTests
             for (int i = before; i < 4; i++) add("w" + i, "用户" + i);
             c("txtUid").Text = "w3"; c("txtUname").Text = "改名"; c("txtUpass").Text = "pw"; c("txtUsbKey").Text = "Kw3";
             ((ComboBox)c("cmbUtype")).SelectedIndex = 1;
-            Env.Invoke(f, "button1_Click_2");
+            Env.Invoke(f, "cmdUpdate_Click");
             Assert.Equal("改名", Rk("select uname from userlib where uid='w3'", "uname"));
             add("w4", "用户4");
             Assert.Equal(5, Server.staticApp.GetUserNum());
@@ -202,7 +202,7 @@ public class ServerTests
             Assert.Contains("没有权限添加更多用户!", boxes.ToString());
             Assert.Equal(5, Server.staticApp.GetUserNum());
             c("txtUid").Text = "w4"; c("txtUpass").Text = "pw";
-            Env.Invoke(f, "button1_Click_1");
+            Env.Invoke(f, "cmdDelete_Click");
             for (int i = before; i < 4; i++) Env.Sql("delete from userlib where uid='w" + i + "'");
             Assert.Equal(before, Server.staticApp.GetUserNum());
         }

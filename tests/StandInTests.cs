@@ -56,7 +56,7 @@ public class StandInTests
             Env.Invoke(f, "cmdTestConnection_Click");
             Assert.Equal("TestOK", f.Tag);
             Assert.Contains("pelletrotest", ((ComboBox)f.Controls.Find("cmbDatabase", true)[0]).Items.Cast<object>().Select(o => o.ToString()));
-            Env.Invoke(f, "txtTestWR_Click");
+            Env.Invoke(f, "cmdTestWR_Click");
             Assert.Equal("AllTestOK", f.Tag);
             Assert.Contains("测试通过", boxes.ToString());
         }
@@ -64,7 +64,7 @@ public class StandInTests
         var g = Window("postgres");
         using (new Boxes())
         {
-            Env.Invoke(g, "txtTestWR_Click");
+            Env.Invoke(g, "cmdTestWR_Click");
             Assert.Equal("AllTestError", g.Tag);
         }
         Assert.False(Server.staticApp.Conn.Load());
@@ -88,14 +88,14 @@ public class StandInTests
             Env.Invoke(f, "cmdBackDatabase_Click");
             Assert.True(boxes.ToString().Contains("成功"), boxes.ToString());
             Assert.True(File.Exists(dir + "Pelle_Files_1.BAK"), boxes.ToString());
-            Env.Invoke(f, "button2_Click");
+            Env.Invoke(f, "cmdDropDatabase_Click");
             Assert.Contains("删除数据库Pelle_Files成功!", boxes.ToString());
-            Env.Invoke(f, "cmbReBackDatabase_Click");
+            Env.Invoke(f, "cmdReBackDatabase_Click");
             Assert.Contains("操作成功", boxes.ToString());
             Assert.Equal("admin", Rows("Pelle_Files", "select uid from userlib")[0]);
             File.Copy(dir + "Pelle_Files_1.BAK", dir + "Files.mdf");
             File.WriteAllText(dir + "Files_Log.ldf", "");
-            Env.Invoke(f, "button1_Click_1");
+            Env.Invoke(f, "cmdDetachDatabase_Click");
             Assert.Contains("分离数据库Pelle_Files成功!", boxes.ToString());
             Server.staticApp.Conn.Load();
             f.Controls.Find("txtMdf", true)[0].Text = dir + "Files.mdf";
