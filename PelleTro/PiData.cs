@@ -40,73 +40,68 @@ namespace PelleTro
 		{
 			try
 			{
-				string text = "";
-				byte[] array = new byte[4096];
-				int size = this.Psend.Receive(array);
-				text = Encoding.Default.GetString(array, 0, size);
-				string[] array2 = text.Split(new char[]
+				byte[] buffer = new byte[4096];
+				int size = this.Psend.Receive(buffer);
+				string[] request = Encoding.Default.GetString(buffer, 0, size).Split('|');
+				this.Myd("PisSystem指令:" + request[0], "P");
+				if (request[0] == "GetFilePisData")
 				{
-					'|'
-				});
-				this.Myd("PisSystem指令:" + array2[0], "P");
-				if (array2[0] == "GetFilePisData")
-				{
-					string filePisData = staticSystem.GetFilePisData(array2[1], array2[2]);
-					string text2 = "";
+					string filePisData = staticSystem.GetFilePisData(request[1], request[2]);
+					string answer = "";
 					if (filePisData != "")
 					{
-						text2 = "GetFilePisData|OK|" + array2[1] + "|" + filePisData;
+						answer = "GetFilePisData|OK|" + request[1] + "|" + filePisData;
 					}
 					else
 					{
-						text2 = "GetFilePisData|NO|没有找到信息," + staticSystem.lasterror + "|";
+						answer = "GetFilePisData|NO|没有找到信息," + staticSystem.lasterror + "|";
 					}
-					this.Myd("请求文件批示信息:" + array2[1], "P");
-					this.Psend.Send(Encoding.Default.GetBytes(text2));
+					this.Myd("请求文件批示信息:" + request[1], "P");
+					this.Psend.Send(Encoding.Default.GetBytes(answer));
 				}
-				else if (array2[0] == "GetUsbKeyFile")
+				else if (request[0] == "GetUsbKeyFile")
 				{
-					bool flag = false;
-					if (staticSystem.GetUserUsbKey(array2[1]) == array2[2] && array2[2] != "" && staticSystem.SendUserUsbKeyFile(this.Psend, array2[1], array2[2]))
+					bool sent = false;
+					if (staticSystem.GetUserUsbKey(request[1]) == request[2] && request[2] != "" && staticSystem.SendUserUsbKeyFile(this.Psend, request[1], request[2]))
 					{
-						flag = true;
+						sent = true;
 					}
-					if (!flag)
+					if (!sent)
 					{
-						string text2 = "Error|" + staticSystem.lasterror;
-						this.Psend.Send(Encoding.Default.GetBytes(text2));
-					}
-				}
-				else if (array2[0] == "GetUserPiImageFile")
-				{
-					bool flag = false;
-					if (staticSystem.GetUserUsbKey(array2[1]) == array2[2] && array2[2] != "" && staticSystem.SendUserPiImageFile(this.Psend, array2[3], array2[4], array2[5]))
-					{
-						flag = true;
-					}
-					if (!flag)
-					{
-						string text2 = "Error|" + staticSystem.lasterror;
-						this.Psend.Send(Encoding.Default.GetBytes(text2));
+						string answer = "Error|" + staticSystem.lasterror;
+						this.Psend.Send(Encoding.Default.GetBytes(answer));
 					}
 				}
-				else if (array2[0] == "CreateFilePiData")
+				else if (request[0] == "GetUserPiImageFile")
 				{
-					string text2 = "";
-					if (staticSystem.CreateFilePiData(array2))
+					bool sent = false;
+					if (staticSystem.GetUserUsbKey(request[1]) == request[2] && request[2] != "" && staticSystem.SendUserPiImageFile(this.Psend, request[3], request[4], request[5]))
 					{
-						text2 = "CreateFilePiData|OK";
+						sent = true;
+					}
+					if (!sent)
+					{
+						string answer = "Error|" + staticSystem.lasterror;
+						this.Psend.Send(Encoding.Default.GetBytes(answer));
+					}
+				}
+				else if (request[0] == "CreateFilePiData")
+				{
+					string answer = "";
+					if (staticSystem.CreateFilePiData(request))
+					{
+						answer = "CreateFilePiData|OK";
 					}
 					else
 					{
-						text2 = "Error|" + staticSystem.lasterror + "|";
+						answer = "Error|" + staticSystem.lasterror + "|";
 					}
-					this.Psend.Send(Encoding.Default.GetBytes(text2));
+					this.Psend.Send(Encoding.Default.GetBytes(answer));
 				}
-				else if (array2[0] == "SendAPiImageFile")
+				else if (request[0] == "SendAPiImageFile")
 				{
-					this.Myd("接受文件:" + array2[1], "P");
-					staticSystem.GetPiImageFile(array2[1], array2[2], long.Parse(array2[3]), this.Psend, array, size);
+					this.Myd("接受文件:" + request[1], "P");
+					staticSystem.GetPiImageFile(request[1], request[2], long.Parse(request[3]), this.Psend, buffer, size);
 				}
 			}
 			catch (Exception ex)

@@ -8,16 +8,16 @@ namespace PelleTro
 		[STAThread]
 		private static void Main(string[] args)
 		{
-			staticApp.MyVER = Application.ProductVersion.ToString();
+			staticApp.MyVER = Application.ProductVersion;
 			staticApp.MyTitleName = "绿柳青青无纸化办公室";
 			staticApp.MyBrigName = staticApp.MyTitleName;
 			staticApp.MyBrigPass = "12345678";
 			staticApp.AppPath = ((Application.StartupPath.Length == 3) ? Application.StartupPath : (Application.StartupPath + "\\"));
 			staticApp.myFileName = Application.ProductName;
 			staticUpdate.Init();
-			bool flag;
-			Mutex mutex = new Mutex(false, Application.ProductName + Application.ProductVersion, out flag);
-			if (!flag)
+			bool createdNew;
+			Mutex mutex = new Mutex(false, Application.ProductName + Application.ProductVersion, out createdNew);
+			if (!createdNew)
 			{
 				MessageBox.Show("程序已经运行，本次运行自动退出!", "重复运行限制");
 				Application.Exit();
@@ -38,8 +38,7 @@ namespace PelleTro
 				MessageBox.Show("没有成功配置数据源，系统无法启动!");
 				return;
 			}
-			frmLogins frmLogins = new frmLogins();
-			frmLogins.ShowDialog();
+			new frmLogins().ShowDialog();
 			if (staticApp.MyTitleName == "")
 			{
 				return;

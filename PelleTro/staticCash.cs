@@ -18,18 +18,18 @@ namespace PelleTro
 
 		internal static bool AddListen(string ip, int port)
 		{
-			CashListen cashListen = staticCash.HaveIPPortInListenList(ip, port);
-			if (cashListen != null)
+			CashListen oldListen = staticCash.HaveIPPortInListenList(ip, port);
+			if (oldListen != null)
 			{
-				cashListen.Close();
-				staticCash.ListenList.Remove(cashListen);
+				oldListen.Close();
+				staticCash.ListenList.Remove(oldListen);
 			}
-			CashListen cashListen2 = new CashListen();
-			cashListen2.IP = ip;
-			cashListen2.Port = port;
-			staticCash.ListenList.Add(cashListen2);
-			cashListen2.CashUserList = staticCash.CashUserList;
-			return cashListen2.StartListen();
+			CashListen cashListen = new CashListen();
+			cashListen.IP = ip;
+			cashListen.Port = port;
+			staticCash.ListenList.Add(cashListen);
+			cashListen.CashUserList = staticCash.CashUserList;
+			return cashListen.StartListen();
 		}
 
 		private static CashListen HaveIPPortInListenList(string ip, int port)
@@ -51,18 +51,18 @@ namespace PelleTro
 				cashListen.Close();
 			}
 			staticCash.ListenList.Clear();
-			string[] array = new string[staticCash.CashUserList.Count];
-			int num = 0;
-			foreach (DictionaryEntry dictionaryEntry in staticCash.CashUserList)
+			string[] uids = new string[staticCash.CashUserList.Count];
+			int n = 0;
+			foreach (DictionaryEntry user in staticCash.CashUserList)
 			{
-				array[num] = dictionaryEntry.Key.ToString();
-				num++;
+				uids[n] = user.Key.ToString();
+				n++;
 			}
-			if (array.Length > 0)
+			if (uids.Length > 0)
 			{
-				for (int i = array.Length - 1; i >= 0; i--)
+				for (int i = uids.Length - 1; i >= 0; i--)
 				{
-					((CashUser)staticCash.CashUserList[array[i]]).Close();
+					((CashUser)staticCash.CashUserList[uids[i]]).Close();
 				}
 			}
 			staticCash.CashUserList.Clear();
@@ -70,29 +70,22 @@ namespace PelleTro
 
 		internal static bool CreateTalk(string suid, string guidlist, string talkinfo)
 		{
-			bool result;
 			try
 			{
-				string[] array = guidlist.Split(new char[]
+				string[] uids = guidlist.Split('`');
+				for (int i = 0; i < uids.Length; i++)
 				{
-					'`'
-				});
-				for (int i = 0; i < array.Length; i++)
-				{
-					if (staticCash.CashUserList.Contains(array[i]))
+					if (staticCash.CashUserList.Contains(uids[i]))
 					{
-						string text = "CreateTalk|" + suid + "||" + talkinfo + "|";
-						CashUser cashUser = staticCash.CashUserList[array[i]] as CashUser;
-						cashUser.SendMess(text);
+						((CashUser)staticCash.CashUserList[uids[i]]).SendMess("CreateTalk|" + suid + "||" + talkinfo + "|");
 					}
 				}
-				result = true;
+				return true;
 			}
 			catch
 			{
-				result = false;
+				return false;
 			}
-			return result;
 		}
 	}
 }

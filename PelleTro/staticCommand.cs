@@ -60,7 +60,6 @@ namespace PelleTro
 		internal static bool StartListen()
 		{
 			staticCommand.isstoped = false;
-			bool result;
 			try
 			{
 				staticCommand.Myd = frmLive.Myd;
@@ -68,15 +67,14 @@ namespace PelleTro
 				staticCommand.Myd("指令服务器:正在侦听中...", "C");
 				staticCommand.ListenOK = true;
 				staticCommand.Lis.Start();
-				result = true;
+				return true;
 			}
 			catch (Exception ex)
 			{
 				staticCommand.lasterrorstring = ex.Message;
 				staticCommand.Myd("Command终止:" + staticCommand.lasterrorstring, "C");
-				result = false;
+				return false;
 			}
-			return result;
 		}
 
 		private static void CommandListening()
@@ -112,9 +110,9 @@ namespace PelleTro
 					userData.ConnUser = staticCommand.ConnUsers;
 					userData.Start();
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
-					staticCommand.lasterrorstring = ex2.Message;
+					staticCommand.lasterrorstring = ex.Message;
 					staticCommand.ListenOK = false;
 				}
 			}
@@ -131,8 +129,7 @@ namespace PelleTro
 
 		private static void ReMoveAllItem()
 		{
-			object obj = staticCommand.ConnUsers;
-			lock (obj)
+			lock (staticCommand.ConnUsers)
 			{
 				foreach (UserData userData in staticCommand.ConnUsers)
 				{

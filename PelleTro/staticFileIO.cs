@@ -67,7 +67,6 @@ namespace PelleTro
 		private static bool StartListen()
 		{
 			staticFileIO.isstoped = false;
-			bool result;
 			try
 			{
 				staticFileIO.Myd = frmLive.Myd;
@@ -75,14 +74,13 @@ namespace PelleTro
 				staticFileIO.Myd("文件服务器:正在侦听中...", "F");
 				staticFileIO.ListenOK = true;
 				staticFileIO.Fis.Start();
-				result = true;
+				return true;
 			}
 			catch (Exception ex)
 			{
 				staticFileIO.Myd("File终止:" + ex.Message, "F");
-				result = false;
+				return false;
 			}
-			return result;
 		}
 
 		private static void FileListening()
@@ -146,8 +144,7 @@ namespace PelleTro
 
 		private static void ReMoveAllItem()
 		{
-			object obj = staticFileIO.ConnFiles;
-			lock (obj)
+			lock (staticFileIO.ConnFiles)
 			{
 				foreach (FileData fileData in staticFileIO.ConnFiles)
 				{
