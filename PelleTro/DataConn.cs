@@ -265,7 +265,6 @@ namespace PelleTro
                 string[] byy = new string[rt.Rows.Count];
                 for (int i = 0; i < rt.Rows.Count; i++)
                 {
-                    DataRow dr = rt.Rows[i];
                     byy[i] = rt.Rows[i][key].ToString().Trim();
                 }
                 return byy;
@@ -320,7 +319,7 @@ namespace PelleTro
                     if (d[8] == "AllTestOK")
                     {
 
-                        connstr = GetConnStrFromArrary(d,mode);
+                        connstr = GetConnStrFromArray(d,mode);
                         conn.Dispose();
                         conn = new SqlConnection(connstr);
                         try
@@ -360,20 +359,20 @@ namespace PelleTro
             return rs;
         }
 
-        private string GetConnStrFromArrary(string[] by)
+        private string GetConnStrFromArray(string[] by)
         {
-            return GetConnStrFromArrary(by, true);
+            return GetConnStrFromArray(by, true);
         }
         /// <summary>
         /// Builds the connection string from the decrypted fields: by[0] is the server, by[1] says
         /// whether to append the port by[2], by[3] and by[4] are the login, by[5] is the catalog
         /// and by[9] the integrated-security flag. For example
-        /// {"srv","True","1433","sa","pw","Db",…,"False"} with m=true gives
+        /// {"srv","True","1433","sa","pw","Db",…,"False"} with mode=true gives
         /// "Server=srv,1433;Initial Catalog=Db;User ID=sa;Password=pw;Integrated Security=False;".
         /// </summary>
-        private string GetConnStrFromArrary(string[] by,bool m)
+        private string GetConnStrFromArray(string[] by,bool mode)
         {
-            bool mode = m;  // 是否定向指向实际数据库 true=是 false=否 指向master
+            // mode: 是否定向指向实际数据库 true=是 false=否 指向master
             string rs = "";
             // Boolean.Parse accepts only "True" or "False" (any case, surrounding spaces allowed)
             // and otherwise throws, and that exception leaves Load uncaught.

@@ -99,8 +99,7 @@ namespace PelleTro
             #region 解析命令
             if (redatas != "")
             {
-                string mes = redatas;
-                string[] revalues = mes.Split('|');
+                string[] revalues = redatas.Split('|');
                 Myd("T" + revalues[0], "C");
                 string redata= "";
                 if (revalues[0] == "CONN")

@@ -70,24 +70,20 @@ namespace PelleTro
         }
         private static string GetFileMD5(System.IO.FileStream oFileStream)
         {
-            string str1 = "";
-            string str2 = "";
-            byte[] buffer1;
-            System.Security.Cryptography.MD5CryptoServiceProvider provider1 = new System.Security.Cryptography.MD5CryptoServiceProvider();
+            string md5 = "";
+            System.Security.Cryptography.MD5CryptoServiceProvider provider = new System.Security.Cryptography.MD5CryptoServiceProvider();
             try
             {
-                buffer1 = provider1.ComputeHash(oFileStream);
+                byte[] hash = provider.ComputeHash(oFileStream);
                 oFileStream.Close();
-                str2 = BitConverter.ToString(buffer1);
-                str2 = str2.Replace("-", "");
-                str1 = str2;
+                md5 = BitConverter.ToString(hash).Replace("-", "");
             }
             catch
             {
                 oFileStream.Close();
-                str1 = "Error";
+                md5 = "Error";
             }
-            return str1;
+            return md5;
         } 
 
         #endregion
@@ -155,7 +151,6 @@ namespace PelleTro
                 }
                 else
                 {
-                    fl &= true;
                     for (int k = 0; k < dlooks.Length; k++)
                     {
                         wsql = "insert into DirFilesLib (lid,did,fid,uid,state,fdatetime) values ('" + Guid.NewGuid().ToString() + "','NewNotReadFile','" + SqlStr(dd[0]) + "','" + SqlStr(dlooks[k]) + "'" + ",'False','" + SqlStr(dd[4]) + "')";
@@ -176,13 +171,9 @@ namespace PelleTro
             return fl;
         }
 
-        internal static bool CreateDirFromClient(string uid, string[] dirdata)
+        internal static bool CreateDirFromClient(string userid, string[] dires)
         {
-            string userid = uid;
-            string[] dires = dirdata;
-
-            string sql;
-            sql = "insert into DirsLib (did,dname,bootid,bootname,uid,state) values ('" + SqlStr(dires[0]) + "','" + SqlStr(dires[1]) + "','" + SqlStr(dires[2]) + "','" + SqlStr(dires[3]) + "','" + SqlStr(userid) + "','" + SqlStr(dires[4]) + "')";
+            string sql = "insert into DirsLib (did,dname,bootid,bootname,uid,state) values ('" + SqlStr(dires[0]) + "','" + SqlStr(dires[1]) + "','" + SqlStr(dires[2]) + "','" + SqlStr(dires[3]) + "','" + SqlStr(userid) + "','" + SqlStr(dires[4]) + "')";
             return staticApp.Conn.Run(sql);
         }
 

@@ -61,9 +61,7 @@ namespace PelleTro
             string data = staticFile.ReadFile(p);
             if (data == null || data == "")
                 return false;
-            string fff=staticApi.JieMi(data);
-
-            string[] udata = fff.Split('|');
+            string[] udata = staticApi.JieMi(data).Split('|');
             if (udata.Length < 3)
                 return false;
             url = udata[0];
@@ -135,7 +133,7 @@ namespace PelleTro
 
                         string oldfilepath = staticApp.AppPath + fdata[1] + fdata[2];
                         frm.SetMessage("正在下载 " + fdata[2] + " ... ...");
-                        frm.SetPBvalue((int)((double)i/(double)(appfile.Length - 1) * 100));
+                        frm.SetPBvalue((int)((double)i / (appfile.Length - 1) * 100));
                         if (GetFtpFile(ftppath, filepath))
                         {
                             runfile += "|" + filepath + "," + oldfilepath;
@@ -197,16 +195,15 @@ namespace PelleTro
                return DownFileFromFtp(ftppath, locaf); 
         }
 
-        private static bool DownFileFromFtp(string filep, string ftpp)
+        private static bool DownFileFromFtp(string ftppath, string filepath)
         {
-            string uri=filep;
             bool ret = false;
             staticApp.Runing = false;
             FtpWebResponse res = null;
             FileStream fs = null;
             try
             {
-                FtpWebRequest req = (FtpWebRequest)System.Net.WebRequest.Create(new Uri(uri));
+                FtpWebRequest req = (FtpWebRequest)System.Net.WebRequest.Create(new Uri(ftppath));
                 req.Credentials = new NetworkCredential(user, pass);
                 req.Method = WebRequestMethods.Ftp.DownloadFile;
                 req.UseBinary = true;
@@ -222,7 +219,7 @@ namespace PelleTro
                     byte[] buffer = new byte[len];
                     bytesRead = stream.Read(buffer, 0, len);
 
-                    fs = new FileStream(ftpp, FileMode.Create);
+                    fs = new FileStream(filepath, FileMode.Create);
                     while (bytesRead > 0)
                     {
                         fs.Write(buffer, 0, bytesRead);
@@ -289,10 +286,10 @@ namespace PelleTro
 
         internal static bool UpdateSql()
         {
-            string sparh = staticApp.AppPath + "Data\\Update.Sql";
-            if (File.Exists(sparh))
+            string sqlpath = staticApp.AppPath + "Data\\Update.Sql";
+            if (File.Exists(sqlpath))
             {
-                string strdata = staticFile.ReadFile(sparh);
+                string strdata = staticFile.ReadFile(sqlpath);
                 if (strdata == null || strdata == "") return false;
                 bool okr = false;
                 string[] sqls = strdata.Split('|');
@@ -320,12 +317,12 @@ namespace PelleTro
                     }
                 }//ver
                 if(okr)
-                    File.Delete(sparh);
+                    File.Delete(sqlpath);
                 else
                 {
                     if (MessageBox.Show("升级数据库有错,是否下次启动重试?", "数据库升级出错", MessageBoxButtons.YesNo, MessageBoxIcon.Error) == DialogResult.No)
                     {
-                        File.Delete(sparh);
+                        File.Delete(sqlpath);
                     }
                 }
                 return okr;
@@ -348,17 +345,16 @@ namespace PelleTro
             string wurl = url + "wwwroot/ZALLETRA/Users/belvenix." + staticApp.MyBrigName;
             string data="@BELVENIX_BRIG|"+staticApp.MyBrigName+"|"+ip+","+string.Join<int>(",", p)+"|"+staticApp.MyBrigPass+"|";
             string redata = staticApi.JiaMi(data);
-            return UpdateFrpFile(wurl, redata);
+            return UpdateFtpFile(wurl, redata);
         }
 
-        private static bool UpdateFrpFile(string url, string data)
+        private static bool UpdateFtpFile(string url, string data)
         {
-            string uri = url;
             bool ret = false;
             staticApp.Runing = false;
             try
             {
-                FtpWebRequest req = (FtpWebRequest)System.Net.WebRequest.Create(new Uri(uri));
+                FtpWebRequest req = (FtpWebRequest)System.Net.WebRequest.Create(new Uri(url));
                 req.Credentials = new NetworkCredential(user, pass);
                 req.Method = WebRequestMethods.Ftp.UploadFile;
                 req.UseBinary = true;
