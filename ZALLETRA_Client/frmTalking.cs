@@ -249,7 +249,7 @@ namespace ZALLETRA_Client
 
         private void link_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            staticMess.RunningCmdFromLinkLable(((LinkLabel)sender).Tag.ToString(), talkID);
+            staticMess.RunningCmdFromLinkLabel(((LinkLabel)sender).Tag.ToString(), talkID);
         }
 
         internal void ShowPublicMessage(string uid, string mess)

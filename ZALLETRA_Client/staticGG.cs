@@ -10,8 +10,7 @@ namespace ZALLETRA_Client
         internal static ArrayList Gid = new ArrayList();
         internal static void Load()
         {
-            string getgg = "GongGao|" + staticUser.UserID;
-            bool issend = staticMess.SendData(getgg);
+            staticMess.SendData("GongGao|" + staticUser.UserID);
         }
         private static void GetGG(string gid, string gtext)
         {

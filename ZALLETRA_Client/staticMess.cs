@@ -28,7 +28,7 @@ namespace ZALLETRA_Client
 
         internal static Hashtable GetUserListFromTvUsersChecked(TreeView tvUserList)
         {
-            Hashtable allUserHastable = new Hashtable();
+            Hashtable allUserHashtable = new Hashtable();
             for (int i = 0; i < tvUserList.Nodes.Count; i++)
             {
                 TreeNode nod;
@@ -38,18 +38,18 @@ namespace ZALLETRA_Client
                     for (int j = 0; j < nod.Nodes.Count; j++)
                     {
                         if (nod.Nodes[j].Tag.ToString() == "Users" && nod.Nodes[j].Checked)
-                            allUserHastable.Add(nod.Nodes[j].Name.Trim(), nod.Nodes[j].Text.Trim());
+                            allUserHashtable.Add(nod.Nodes[j].Name.Trim(), nod.Nodes[j].Text.Trim());
 
                     }
                 }
 
             }
-            return allUserHastable;
+            return allUserHashtable;
 
         }
         internal static Hashtable GetUserListFromTvTablesChecked(TreeView tvUserList)
         {
-            Hashtable allUserHastable = new Hashtable();
+            Hashtable allUserHashtable = new Hashtable();
             for (int i = 0; i < tvUserList.Nodes.Count; i++)
             {
                 TreeNode nod;
@@ -58,26 +58,26 @@ namespace ZALLETRA_Client
                 {
                     for (int j = 0; j < nod.Nodes.Count; j++)
                     {
-                        allUserHastable[nod.Nodes[j].Name.Trim()] = nod.Nodes[j].Text.Trim();
+                        allUserHashtable[nod.Nodes[j].Name.Trim()] = nod.Nodes[j].Text.Trim();
 
                     }
                 }
 
             }
-            return allUserHastable;
+            return allUserHashtable;
 
         }
         internal static Hashtable GetUserListFromTvTable(TreeNode nod)
         {
-            Hashtable allUserHastable = new Hashtable();
+            Hashtable allUserHashtable = new Hashtable();
             if (nod.Tag.ToString() == "Tables")
             {
                 for (int j = 0; j < nod.Nodes.Count; j++)
                 {
-                    allUserHastable.Add(nod.Nodes[j].Name.Trim(), nod.Nodes[j].Text.Trim());
+                    allUserHashtable.Add(nod.Nodes[j].Name.Trim(), nod.Nodes[j].Text.Trim());
                 }
             }
-            return allUserHastable;
+            return allUserHashtable;
 
         }
         #endregion
@@ -90,7 +90,7 @@ namespace ZALLETRA_Client
             mb.ShowDialog();
             return (DialogResult)mb.Tag;
         }
-        internal static void RunningCmdFromLinkLable(string cmd, string talkID)
+        internal static void RunningCmdFromLinkLabel(string cmd, string talkID)
         {
             string[] cmdlist = cmd.Split('|');
             if (cmdlist.Length < 5 || cmdlist[0] != "SendFileMess") return;

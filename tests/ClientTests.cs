@@ -123,7 +123,7 @@ public class ClientTests
         File.Delete(Env.Root + "client/opened");
         using (var boxes = new Boxes(DialogResult.Yes) { FilePath = dest })
         {
-            Client.staticMess.RunningCmdFromLinkLable("SendFileMess|u1|0|F1|议程.txt|", talk);
+            Client.staticMess.RunningCmdFromLinkLabel("SendFileMess|u1|0|F1|议程.txt|", talk);
             Assert.Contains("议程.txt", boxes.ToString());
             Assert.DoesNotContain("文件打开失败", boxes.ToString());
         }
@@ -132,7 +132,7 @@ public class ClientTests
         Assert.Equal("议程内容", File.ReadAllText(Env.Root + "client/opened"));
         using (var boxes = new Boxes { FilePath = dest, Cancel = true })
         {
-            Client.staticMess.RunningCmdFromLinkLable("SendFileMess|u1|0|F1|议程.txt|", talk);
+            Client.staticMess.RunningCmdFromLinkLabel("SendFileMess|u1|0|F1|议程.txt|", talk);
             Assert.Equal("", boxes.ToString());
         }
     }
